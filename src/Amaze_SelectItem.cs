@@ -1,0 +1,83 @@
+using UnityEngine;
+
+/// <summary>
+/// One shop entry. Lock state and tint are recomputed every time it is enabled.
+/// </summary>
+public class Amaze_SelectItem : MonoBehaviour
+{
+    [Header("Item Type")]
+    public Amaze_SelectItem_Type itemType;
+
+    [Header("Settings")]
+    public int itemIndex;
+    public Color color;
+
+    [Header("UI")]
+    public Color colorUnlocked;
+    public Color colorLocked;
+    public UI2DSprite spriteBall;
+
+    [Header("Unlock Settings")]
+    public Amaze_SelectItem_LockType type;
+    public float unlockValue;
+    private bool isLocked;
+
+    [Header("Is Select Item Sprite")]
+    public GameObject selectedObj;
+
+    public void SetIsSelected(bool _isSelected)
+    {
+        selectedObj.SetActive(_isSelected);
+    }
+
+    /// <summary>
+    /// Only unlocked items reach the shop. Locked ones go to ShowLockText.
+    /// </summary>
+    public void SelectThis()
+    {
+        if (isLocked == false)
+        {
+            Amaze_Shop.Instance.SelectItem(itemType, itemIndex, false);
+        }
+        else
+        {
+            ShowLockText();
+        }
+    }
+
+    private void OnEnable()
+    {
+        isLocked = CheckIsLock();
+        spriteBall.color = isLocked ? colorLocked : colorUnlocked;
+    }
+
+    bool CheckIsLock()
+    {
+        switch (type)
+        {
+            case Amaze_SelectItem_LockType.None:            
+                break;
+
+            case Amaze_SelectItem_LockType.LevelReached:            
+                break;
+        }
+
+
+
+        return false;
+    }
+
+    public void ShowLockText()
+    { 
+        switch (type)
+        {
+            case Amaze_SelectItem_LockType.None:
+                
+                break;
+
+            case Amaze_SelectItem_LockType.LevelReached:
+                
+                break;
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using GoogleMobileAds.Common;
+
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// AdMob ad positions.
+    /// </summary>
+    public enum AdPosition
+    {
+        /// <summary>
+        /// Top of the screen.
+        /// </summary>
+        Top,
+
+        /// <summary>
+        /// Bottom of the screen.
+        /// </summary>
+        Bottom,
+
+        /// <summary>
+        /// Top left of the screen.
+        /// </summary>
+        TopLeft,
+
+        /// <summary>
+        /// Top right of the screen.
+        /// </summary>
+        TopRight,
+
+        /// <summary>
+        /// Bottom left of the screen.
+        /// </summary>
+        BottomLeft,
+
+        /// <summary>
+        /// Bottom right of the screen.
+        /// </summary>
+        BottomRight,
+
+        /// <summary>
+        /// Center of the screen.
+        /// </summary>
+        Center
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class OpenUrl : MonoBehaviour {
+
+    public string andoidURL;
+    public string iosURL;
+    public string wp8URL;
+    public bool disableParent = false;
+
+    public bool android = true;
+    public bool IOS = true;
+    public bool WP8 = true;
+
+    void Start()
+    {
+        // Only the android flag is checked; the iOS and WP8 flags and URLs are not read here.
+        if (!android)
+        {
+            if (disableParent)
+            {
+                // disableParent needs this object to have a parent.
+                transform.parent.gameObject.SetActive(false);
+            }
+            else
+            {
+                gameObject.SetActive(false);
+            }
+        }
+    }
+
+    void OnClick()
+    {
+        Application.OpenURL(andoidURL);
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+namespace Pet
+{
+	public class CustomCurrencyLabelUpdater : MonoBehaviour 
+	{
+		public UILabel currencyLabel;
+
+		public TweenScale scaleTween;
+
+		private CustomCurrencyData ccd;
+
+		void OnEnable()
+		{
+			// Subscribed only while enabled, so changes made while the label is hidden are missed
+			// until Start reads currentValue.
+			CustomCurrencyData.OnCustomCurrencyChange += UpdateCurrencyLabel;
+			CustomCurrencyData.OnCustomCurrencyChange += PlayEffect;
+		}
+
+		void OnDisable()
+		{
+			CustomCurrencyData.OnCustomCurrencyChange -= UpdateCurrencyLabel;
+			CustomCurrencyData.OnCustomCurrencyChange -= PlayEffect;
+		}
+
+		void Start()
+		{
+			ccd = CustomCurrencyData.Instance;
+
+			if (currencyLabel == null)
+			{
+				currencyLabel = GetComponentInChildren<UILabel> ();
+			}
+
+			if (scaleTween == null)
+            {
+				scaleTween = GetComponentInChildren<TweenScale>();
+				// An auto-found tween starts disabled so that it plays only on a currency change.
+				scaleTween.enabled = false;
+			}
+
+			if (ccd && currencyLabel)
+			{
+				UpdateCurrencyLabel (ccd.currentValue);
+			}
+		}
+
+		void UpdateCurrencyLabel(int value, bool isAddAchievement = true)
+		{
+			if (currencyLabel)
+			{
+				currencyLabel.text = value.ToString ();
+			}
+		}
+
+		void PlayEffect(int value, bool isAddAchievement = true)
+		{
+			// Changes with isAddAchievement false update the number without the pulse.
+			if (isAddAchievement && scaleTween)
+			{
+				scaleTween.ResetToBeginning ();
+				scaleTween.PlayForward ();
+			}
+		}
+	}
+} // Pet Namespace
