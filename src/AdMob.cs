@@ -5,7 +5,6 @@ using GoogleMobileAds.Api;
 
 using UnityEngine.SceneManagement;
 using System;
-using UnityEngine.Events;
 
 /// <summary>
 /// Awake and Update also run in the editor, which is why each of them checks Application.isPlaying

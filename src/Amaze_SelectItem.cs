@@ -24,10 +24,24 @@ public class Amaze_SelectItem : MonoBehaviour
 
     [Header("Is Select Item Sprite")]
     public GameObject selectedObj;
+    public UISprite spriteSelected;
+    public UILabel label;
 
     public void SetIsSelected(bool _isSelected)
     {
-        selectedObj.SetActive(_isSelected);
+        if (selectedObj != null)
+            selectedObj.SetActive(_isSelected);
+        if (spriteSelected != null)
+            spriteSelected.gameObject.SetActive(_isSelected);
+    }
+
+    void OnClick()
+    {
+        // Items whose GameObject name contains "Off" ignore clicks.
+        if (!gameObject.name.Contains("Off"))
+        {
+            Amaze_Shop.Instance.SelectItem(itemType, itemIndex, false);
+        }
     }
 
     /// <summary>

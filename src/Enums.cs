@@ -310,6 +310,6 @@ public enum Amaze_SelectItem_LockType
 }
 public enum Amaze_SelectItem_Type
 {
-	balls
+	Balls
 }
 #endregion

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -170,7 +169,7 @@ public class HG_Shop_Info
 {
     public string name;
     public GameObject objectShop;
-    public HG_Shop_Tab tab;
+    public Tab tab;
 
     HG_SelectItem_Type type;
     public HG_SelectItem[] items;

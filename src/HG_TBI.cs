@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Hidden-object rewards chosen by type: an extra hint that is shown at once, or a tripled reward.

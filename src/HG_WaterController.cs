@@ -187,7 +187,7 @@ public class HG_WaterController : MonoBehaviour
             sprite.color = curColors[Random.Range(0, curColors.Length)];
 
             tweenColor = drops[i].GetComponentInChildren<TweenColor>();
-            if (_item.hg_Controller_Type == HG_Controller_Type.Construction)
+            if (_item.hg_Controller_Type == HG_Controller_Type.Basic)
             {
                 tweenColor.enabled = false;
             }

@@ -83,7 +83,7 @@ public class PaintPop_Player : MonoBehaviour {
         bul.type = pp_controller.mode;
         bul.Shoot();
 
-        if (pp_controller.mode == PaintPop_Controller_Mode.Default) {
+        if (pp_controller.mode == PaintPop_Controller_Mode.Basic) {
             StartCoroutine(RaycastCheck_Cor(bul.type));
         }
         else if (pp_controller.mode == PaintPop_Controller_Mode.Rainbow) {

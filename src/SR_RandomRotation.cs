@@ -13,7 +13,7 @@ public class SR_RandomRotation : MonoBehaviour {
     private void Update() {
         // The object spins only while a game is in progress. It follows scaled time, so it slows
         // along with time-slow effects.
-        if (SR_Controller.state != SR_Controller_State.S0_WaitForStartGame && SR_Controller.state != SR_Controller_State.S6_End) {
+        if (SR_Controller.state != SR_Controller_State.S0_None && SR_Controller.state != SR_Controller_State.S6_End) {
             transform.Rotate(customAxis * Time.deltaTime, Space.World);
         }
     }

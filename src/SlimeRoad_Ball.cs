@@ -93,7 +93,7 @@ public class SlimeRoad_Ball : MonoBehaviour
     void Update()
     {
         // Nothing moves or follows in the wait and end states.
-        if (state == SlimeRoad_Controller_State.S0_Wait || state == SlimeRoad_Controller_State.S6_End) return;
+        if (state == SlimeRoad_Controller_State.S0_None || state == SlimeRoad_Controller_State.S6_End) return;
         UpdateMove();
         UpdateCamera();
 

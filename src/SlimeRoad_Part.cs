@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// One road segment. StartPart judges its ring, EndPart drives state changes, and the part removes
@@ -68,11 +67,11 @@ public class SlimeRoad_Part : MonoBehaviour
             // breaks and play goes on.
             if (distanceFromTargetPosition < distanceTake)
             {
-                if (SlimeRoad_ColorSettings.Instance.type == colorType.Slime)
+                if (ring.type == SlimeRoad_Ring_Type.Slime)
                 {
                     RingChangeMaterial(ball.materialBall);
                 }
-                else if (SlimeRoad_ColorSettings.Instance.type == colorType.Crystal)
+                else if (ring.type == SlimeRoad_Ring_Type.Crystal)
                 {
 
                 }

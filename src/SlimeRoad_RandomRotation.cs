@@ -15,7 +15,7 @@ public class SlimeRoad_RandomRotation : MonoBehaviour {
 	
 	void Update () {
         // Adds random torque every frame while not idle; in the Idle state the spin is stopped.
-        if (slimeRoad_Controller.state != SlimeRoad_Controller.State_Type.Idle) {
+        if (slimeRoad_Controller.state != SlimeRoad_Controller_State.S0_None) {
             if (!isCustomRotation) {
                 rb.AddRelativeTorque(Random.insideUnitSphere * 5f);
             } else {

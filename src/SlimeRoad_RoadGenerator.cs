@@ -80,7 +80,7 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
 
         type = _type;
         // Basic roads have 50 parts, fly roads 11; the path array has one direction per part.
-        if (type == SlimeRoad_RoadGenerator_Type.Basic) {
+        if (type == SlimeRoad_RoadGenerator_Type.BasicParts) {
             countNeedGenerateParts = 50;
         } else {
             countNeedGenerateParts = 11;
@@ -91,7 +91,7 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
         // time.
         int nextChangedVec = 17;
         roadPathVectors = new Vector3[countNeedGenerateParts];
-        if (type == SlimeRoad_RoadGenerator_Type.Basic) {
+        if (type == SlimeRoad_RoadGenerator_Type.BasicParts) {
             for (int i = 0; i < roadPathVectors.Length; i++) {
                 if (i == 0) {
                     roadPathVectors[i] = Vector3.forward;
@@ -124,12 +124,12 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
             tempIntForCrystal = UnityEngine.Random.Range(3, 6);
         }
 
-        if (type == SlimeRoad_RoadGenerator_Type.Basic) {
+        if (type == SlimeRoad_RoadGenerator_Type.BasicParts) {
             SlimeRoad_CameraMoveController.Instance.Clear();
         }
 
         for (int i = 0; i < roadPathVectors.Length; i++) {
-            if (type == SlimeRoad_RoadGenerator_Type.Basic) {
+            if (type == SlimeRoad_RoadGenerator_Type.BasicParts) {
                 GenerateMesh(roadPathVectors[i]);
             }
 

@@ -36,7 +36,7 @@ namespace Pet
             {
 				// Default currency uses the controller's default icon; Crystals uses the crystal
 				// icon.
-				if (currencyType == CurrencyType.Default) {
+				if (currencyType == CurrencyType.Money) {
 					currencyIcon.sprite2D = ccc.defaultCurrencyIconSprite;
 
 				} else if (currencyType == CurrencyType.Crystals) {
@@ -61,7 +61,7 @@ namespace Pet
 		{
 			// Default-currency items open the RVC lock dialogs. Crystal items open the crystal buy
 			// dialog.
-			if (currencyType == CurrencyType.Default)
+			if (currencyType == CurrencyType.Money)
 			{
 				if (RVC != null)
 				{

@@ -549,7 +549,7 @@ namespace TowerKnife
                 shieldEffect.SetActive(true);
             }
 
-            if (towerBonus.type == TowerBonusType.Apple)
+            if (towerBonus.type == TowerBonusType.Gold)
             {
                 SoundManager.Instance.PlayGetMoney();
                 if (AchieveManager.Instance != null)

@@ -1,0 +1,87 @@
+using UnityEngine;
+using static SceneKit;
+
+/// <summary>
+/// The hub scene ("Menu"): the game select screen with a button a mini-game, and the singletons
+/// that live across the mini-games (time counter, loading screen, ads, rewarded video, analytics,
+/// achievements, rate dialog).
+/// </summary>
+public class HubScene
+{
+	public static HubScene Current;
+
+	public GGGame ggGame;
+	public GameObject selectContainer, bonusPanel, directionalLight, menuBackground;
+	public OpenMiniGame[] gameButtons = new OpenMiniGame[Scenes.Games.Length];
+	public TimeCounter timeCounter;
+	public LoadingScreen loadingScreen;
+	public AdMob adMob;
+	public RewardedVideoController rewardedVideo;
+	public UILabel coinsLabel;
+
+	public static void Build()
+	{
+		var s = Current = new HubScene();
+		Transform ui = Obj("UI Root").transform;
+
+		s.selectContainer = Obj("SelectContainer", ui);
+		for (int i = 0; i < Scenes.Games.Length; i++) {
+			s.gameButtons[i] = Add<OpenMiniGame>("Btn_" + Scenes.Games[i].name, s.selectContainer.transform);
+			s.gameButtons[i].miniGame = Scenes.Games[i].type;
+		}
+		s.bonusPanel = Obj("BonusPanel", ui);
+		s.directionalLight = Obj("Directional Light");
+		s.directionalLight.AddComponent<Light>();
+		s.menuBackground = Obj("MenuBackground");
+
+		Camera camera = Add<Camera>("Main Camera");
+		camera.tag = "MainCamera";
+
+		s.ggGame = Add<GGGame>("GGGame");
+		s.ggGame.selectContainer = s.selectContainer;
+		s.ggGame.BonusPanel = s.bonusPanel;
+		s.ggGame.directionalLight = s.directionalLight;
+		s.ggGame.objectsDeleteInMiniGames = new[] { s.menuBackground };
+		s.ggGame.isDeleteObjectsInMiniGames = true;
+		s.ggGame.sceneNames.sceneNames = System.Array.ConvertAll(Scenes.Games, g => g.scene);
+
+		s.timeCounter = Add<TimeCounter>("TimeCounter");
+
+		s.loadingScreen = Add<LoadingScreen>("LoadingScreen", ui);
+		s.loadingScreen.loadingScreenUI = Obj("LoadingScreenUI", s.loadingScreen.transform, false);
+		s.loadingScreen.loadingLabelUI = Add<UILabel>("LoadingLabel", s.loadingScreen.loadingScreenUI.transform);
+		s.loadingScreen.progressPercentLabelUI = Add<UILabel>("ProgressLabel", s.loadingScreen.loadingScreenUI.transform);
+
+		s.adMob = Add<AdMob>("AdMob");
+		s.adMob.dntDestroyOnLoad = true;
+		s.adMob.useRewardBasedVideo = true;
+		s.adMob.useMediation = true;
+		s.adMob.scenesToShowNormalBanner = new[] { 1, 2, 3, 4, 5, 6, 7 };
+
+		s.rewardedVideo = Add<RewardedVideoController>("RewardedVideoController", ui);
+		RewardedVideoController rv = s.rewardedVideo;
+		s.coinsLabel = Add<UILabel>("CoinsLabel", ui);
+		rv.coinsLabelsUI = new[] { s.coinsLabel };
+		rv.rewardDialogUI = Obj("RewardDialog", rv.transform, false);
+		rv.rewardFreeUI = Obj("Free", rv.rewardDialogUI.transform);
+		rv.rewardVideoUI = Obj("Video", rv.rewardDialogUI.transform);
+		rv.simpleLockDialogUI = Obj("SimpleLockDialog", rv.transform, false);
+		rv.shopLockDialogUI = Obj("ShopLockDialog", rv.transform, false);
+		rv.shopLockPriceLabel = Add<UILabel>("Price", rv.shopLockDialogUI.transform);
+		rv.simpleLockUI = Obj("SimpleLockUI", rv.transform, false);
+		rv.shopLockUI = Obj("ShopLockUI", rv.transform, false);
+		rv.audioSource = rv.gameObject.AddComponent<AudioSource>();
+		rv.denySound = AudioClip.Create("deny", 0.3f);
+
+		Add<Pet.Analytics>("Analytics");
+		Add<AchieveManager>("AchieveManager");
+		Add<RateDialog>("RateDialog");
+	}
+
+	/// <summary>Clicks the hub's button for the game; its scene loads at the start of the next frame.</summary>
+	public void Open(MiniGameType type)
+	{
+		Host.Click(gameButtons[(int)type]);
+		Host.Step();
+	}
+}

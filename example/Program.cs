@@ -1,0 +1,33 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The start: builds the hub, clicks the hub's button for the game named on the command line,
+/// lets the game's scene load, plays it and prints what the game shows.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Scenes.Game game = args.Length == 1 ? Scenes.Find(args[0]) : null;
+		if (game == null) {
+			Console.WriteLine("usage: dotnet run --project example -- <game>");
+			Console.WriteLine("games: " + string.Join(" ", Scenes.Games.Select(g => g.name)));
+			return 1;
+		}
+
+		HubScene hub = Scenes.StartHub();
+		hub.Open(game.type);
+		Host.Step();
+
+		Console.WriteLine("hub: opened " + game.type + ", scene '" + game.scene + "' loaded: " + (GameObject.Find(game.scene) != null || game.build != null));
+		Console.WriteLine("hub: time counter type " + TimeCounter.Instance.currentType);
+		Console.WriteLine("hub: loading screen shown " + hub.loadingScreen.loadingScreenUI.activeSelf + ", select screen shown " + hub.selectContainer.activeSelf);
+		Console.WriteLine("hub: Achieve_Daily_Play4Games_" + (int)game.type + " = " + PlayerPrefs.GetInt("Achieve_Daily_Play4Games_" + (int)game.type));
+		game.play?.Invoke();
+
+		foreach (Exception e in Host.Errors) Console.WriteLine("error: " + e.Message);
+		return Host.Errors.Count == 0 ? 0 : 2;
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The build's scene list: the hub first (build index 0), then one scene a mini-game, in the order
+/// of MiniGameType, as GGGame's sceneNames lists them.
+/// </summary>
+public static class Scenes
+{
+	public const string Hub = "Menu";
+
+	public class Game
+	{
+		public string name, scene;
+		public MiniGameType type;
+		/// <summary>Builds the game's scene when GGGame loads it.</summary>
+		public Action build;
+		/// <summary>Plays one level with scripted input and prints what the game shows.</summary>
+		public Action play;
+	}
+
+	public static readonly Game[] Games = {
+		new Game { name = "helix", type = MiniGameType.G1_Helix, scene = "Helix" },
+		new Game { name = "slimeroad", type = MiniGameType.G2_SlimeRoad, scene = "SlimeRoad" },
+		new Game { name = "hg", type = MiniGameType.G3_HG, scene = "HG" },
+		new Game { name = "towerknife", type = MiniGameType.G4_KH, scene = "ToweKnife_game" },
+		new Game { name = "paintpop", type = MiniGameType.G5_PaintPop, scene = "PaintPop" },
+		new Game { name = "sr", type = MiniGameType.G6_SR, scene = "SR" },
+		new Game { name = "amaze", type = MiniGameType.G7_Amaze, scene = "Amaze" },
+	};
+
+	public static Game Find(string name) { return Array.Find(Games, g => g.name == name); }
+
+	public static void RegisterAll()
+	{
+		Host.RegisterScene(Hub, HubScene.Build);
+		foreach (Game g in Games) {
+			Game game = g;
+			Host.RegisterScene(game.scene, game.build ?? (() => new GameObject(game.scene)));
+		}
+	}
+
+	/// <summary>Clears everything left from a run, registers the scenes and loads the hub.</summary>
+	public static HubScene StartHub()
+	{
+		Host.Reset();
+		RegisterAll();
+		SceneManager.LoadScene(Hub);
+		Host.Step();
+		return HubScene.Current;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class HG_Colors
+{
+    public Color[] colors;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HG_Tube : MonoBehaviour
+{
+    public void SetColors(Color[] _colors) { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HelixSelectBall : MonoBehaviour
+{
+    public void SelectThisBall() { }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PaintPop_Bullet : MonoBehaviour
+{
+    public PaintPop_Controller_Mode type;
+
+    public void Shoot() { }
+}

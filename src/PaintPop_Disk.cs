@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PaintPop_Disk : MonoBehaviour
+{
+    public int maxIndex;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TowerKnife
+{
+    public class TowerKnife_TBI : TimeBasedItem
+    {
+    }
+}
