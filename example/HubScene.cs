@@ -18,6 +18,9 @@ public class HubScene
 	public AdMob adMob;
 	public RewardedVideoController rewardedVideo;
 	public UILabel coinsLabel;
+	public LanguageTexts languageTexts;
+	public Pet.CustomCurrencyData crystals;
+	public Pet.CustomCurrencyController crystalsController;
 
 	public static void Build()
 	{
@@ -76,6 +79,30 @@ public class HubScene
 		Add<Pet.Analytics>("Analytics");
 		Add<AchieveManager>("AchieveManager");
 		Add<RateDialog>("RateDialog");
+
+		s.languageTexts = Add<LanguageTexts>("LanguageTexts");
+		s.languageTexts.texts = new[] {
+			Text("LevelPassed_01", "Level", "Уровень"),
+			Text("LevelPassed_02", "passed!", "пройден!"),
+			Text("Completed", "completed", "пройдено"),
+			Text("RateText", "Do you like the game? Rate it!", "Нравится игра? Оцените её!"),
+			Text("RateThanks", "Thank you!", "Спасибо!"),
+		};
+
+		s.crystals = Add<Pet.CustomCurrencyData>("CustomCurrencyData");
+		s.crystals.getCCSound = AudioClip.Create("crystal", 0.3f);
+		s.crystalsController = Add<Pet.CustomCurrencyController>("CustomCurrencyController", ui);
+		Pet.CustomCurrencyController cc = s.crystalsController;
+		cc.rewardDialogUI = Obj("CrystalsRewardDialog", cc.transform, false);
+		cc.rewardRewardLabel = Add<UILabel>("Reward", cc.rewardDialogUI.transform);
+		cc.noCrystalsDialogUI = Obj("NoCrystalsDialog", cc.transform, false);
+		cc.buyDialogUI = Obj("CrystalsBuyDialog", cc.transform, false);
+		cc.buyPriceLabel = Add<UILabel>("Price", cc.buyDialogUI.transform);
+	}
+
+	static LanguageText Text(string name, string english, string russian)
+	{
+		return new LanguageText { name = name, english = english, russian = russian };
 	}
 
 	/// <summary>Clicks the hub's button for the game; its scene loads at the start of the next frame.</summary>

@@ -18,14 +18,16 @@ public static class Program
 		}
 
 		HubScene hub = Scenes.StartHub();
+		string loaded = "nothing";
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = "scene '" + scene.name + "' (" + mode + ")";
 		hub.Open(game.type);
 		Host.Step();
 
-		Console.WriteLine("hub: opened " + game.type + ", scene '" + game.scene + "' loaded: " + (GameObject.Find(game.scene) != null || game.build != null));
+		Console.WriteLine("hub: opened " + game.type + ", loaded " + loaded);
 		Console.WriteLine("hub: time counter type " + TimeCounter.Instance.currentType);
 		Console.WriteLine("hub: loading screen shown " + hub.loadingScreen.loadingScreenUI.activeSelf + ", select screen shown " + hub.selectContainer.activeSelf);
 		Console.WriteLine("hub: Achieve_Daily_Play4Games_" + (int)game.type + " = " + PlayerPrefs.GetInt("Achieve_Daily_Play4Games_" + (int)game.type));
-		game.play?.Invoke();
+		game.play();
 
 		foreach (Exception e in Host.Errors) Console.WriteLine("error: " + e.Message);
 		return Host.Errors.Count == 0 ? 0 : 2;

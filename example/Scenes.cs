@@ -21,13 +21,13 @@ public static class Scenes
 	}
 
 	public static readonly Game[] Games = {
-		new Game { name = "helix", type = MiniGameType.G1_Helix, scene = "Helix" },
-		new Game { name = "slimeroad", type = MiniGameType.G2_SlimeRoad, scene = "SlimeRoad" },
-		new Game { name = "hg", type = MiniGameType.G3_HG, scene = "HG" },
-		new Game { name = "towerknife", type = MiniGameType.G4_KH, scene = "ToweKnife_game" },
-		new Game { name = "paintpop", type = MiniGameType.G5_PaintPop, scene = "PaintPop" },
-		new Game { name = "sr", type = MiniGameType.G6_SR, scene = "SR" },
-		new Game { name = "amaze", type = MiniGameType.G7_Amaze, scene = "Amaze" },
+		new Game { name = "helix", type = MiniGameType.G1_Helix, scene = "Helix", build = HelixScene.Build, play = HelixScene.Play },
+		new Game { name = "slimeroad", type = MiniGameType.G2_SlimeRoad, scene = "SlimeRoad", build = SlimeRoadScene.Build, play = SlimeRoadScene.Play },
+		new Game { name = "hg", type = MiniGameType.G3_HG, scene = "HG", build = HGScene.Build, play = HGScene.Play },
+		new Game { name = "towerknife", type = MiniGameType.G4_KH, scene = "ToweKnife_game", build = TowerKnifeScene.Build, play = TowerKnifeScene.Play },
+		new Game { name = "paintpop", type = MiniGameType.G5_PaintPop, scene = "PaintPop", build = PaintPopScene.Build, play = PaintPopScene.Play },
+		new Game { name = "sr", type = MiniGameType.G6_SR, scene = "SR", build = SRScene.Build, play = SRScene.Play },
+		new Game { name = "amaze", type = MiniGameType.G7_Amaze, scene = "Amaze", build = AmazeScene.Build, play = AmazeScene.Play },
 	};
 
 	public static Game Find(string name) { return Array.Find(Games, g => g.name == name); }
@@ -35,10 +35,7 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Host.RegisterScene(Hub, HubScene.Build);
-		foreach (Game g in Games) {
-			Game game = g;
-			Host.RegisterScene(game.scene, game.build ?? (() => new GameObject(game.scene)));
-		}
+		foreach (Game game in Games) Host.RegisterScene(game.scene, game.build);
 	}
 
 	/// <summary>Clears everything left from a run, registers the scenes and loads the hub.</summary>
