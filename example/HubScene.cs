@@ -98,6 +98,19 @@ public class HubScene
 		cc.noCrystalsDialogUI = Obj("NoCrystalsDialog", cc.transform, false);
 		cc.buyDialogUI = Obj("CrystalsBuyDialog", cc.transform, false);
 		cc.buyPriceLabel = Add<UILabel>("Price", cc.buyDialogUI.transform);
+
+		BuildRewards(s, ui);
+		BuildRateLanguageSound(s, ui);
+	}
+
+	/// <summary>Ads, timed items, lock items, crystals, daily rewards, roulette and achievements.</summary>
+	static void BuildRewards(HubScene s, Transform ui)
+	{
+	}
+
+	/// <summary>The rate window, language, sound and the small components.</summary>
+	static void BuildRateLanguageSound(HubScene s, Transform ui)
+	{
 	}
 
 	static LanguageText Text(string name, string english, string russian)
