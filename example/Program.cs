@@ -29,7 +29,7 @@ public static class Program
 		Console.WriteLine("hub: Achieve_Daily_Play4Games_" + (int)game.type + " = " + PlayerPrefs.GetInt("Achieve_Daily_Play4Games_" + (int)game.type));
 		game.play();
 
-		foreach (Exception e in Host.Errors) Console.WriteLine("error: " + e.Message);
+		foreach (Exception e in Host.Errors) Console.WriteLine("error: " + e);
 		return Host.Errors.Count == 0 ? 0 : 2;
 	}
 }

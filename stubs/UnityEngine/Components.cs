@@ -262,6 +262,7 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
 	}
 
+	[Serializable]
 	public struct Rect
 	{
 		public float x, y, width, height;

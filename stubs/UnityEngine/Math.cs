@@ -327,6 +327,7 @@ namespace UnityEngine
 		public Vector3 GetPoint(float distance) { return origin + m_Direction * distance; }
 	}
 
+	[Serializable]
 	public struct Bounds
 	{
 		public Vector3 center, extents;

@@ -283,7 +283,7 @@ namespace UnityEngine
 			var list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(Fields)) {
-					if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || !IsSerializable(f.FieldType)) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !IsStandInComponent(t)) continue;
 					list.Add(f);
 				}
@@ -295,10 +295,27 @@ namespace UnityEngine
 		// private fields that Unity would serialize; those are copied whole.
 		static bool IsStandInComponent(Type t) { return t.GetCustomAttribute<StandInStateAttribute>() != null; }
 
+		/// <summary>What Unity's serializer keeps: no dictionaries, delegates or multi-dimensional arrays.</summary>
+		static bool IsSerializable(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
+			if (t.IsValueType) return t.GetCustomAttribute<SerializableAttribute>() != null;
+			return IsSerializableClass(t);
+		}
+
 		static bool IsSerializableClass(Type t)
 		{
 			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray
 				&& t.GetCustomAttribute<SerializableAttribute>() != null && !typeof(Delegate).IsAssignableFrom(t);
+		}
+
+		/// <summary>Runs the parameterless constructor where there is one, as Unity's serializer does.</summary>
+		static object NewSerializable(Type t)
+		{
+			return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 
 		/// <summary>Unity's serializer leaves no serialized array, list, string or serializable class null.</summary>
@@ -310,8 +327,8 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(o, "");
 				else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
-				else if (IsSerializableClass(t) && t.GetConstructor(Type.EmptyTypes) != null && o.GetType() != t) {
-					object v = Activator.CreateInstance(t);
+				else if (IsSerializableClass(t) && o.GetType() != t) {
+					object v = NewSerializable(t);
 					FillSerializedDefaults(v);
 					f.SetValue(o, v);
 				}
@@ -392,7 +409,7 @@ namespace UnityEngine
 			}
 			if (IsSerializableClass(t)) {
 				if (map.TryGetValue(v, out object done)) return done;
-				object c = Activator.CreateInstance(t, true);
+				object c = NewSerializable(t);
 				map[v] = c;
 				CopyFields(v, c, map);
 				return c;
