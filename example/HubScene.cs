@@ -108,9 +108,93 @@ public class HubScene
 	{
 	}
 
+	public StarsRateController rateController;
+	public LanguageChanger languageChanger;
+	public SoundPlayer soundPlayer;
+	public SoundVolumeController soundButton;
+	public GameObject settingsPanel;
+	public Tab[] tabs;
+	public OpenUrl moreGamesButton;
+
 	/// <summary>The rate window, language, sound and the small components.</summary>
 	static void BuildRateLanguageSound(HubScene s, Transform ui)
 	{
+		Sprite Sprite(string name) { return new Sprite { name = name }; }
+
+		// The rate window is a Resources prefab: the text, five stars that light up, a close button.
+		s.rateController = Add<StarsRateController>("StarsRateController", ui);
+		s.rateController.prefabParent = ui;
+		s.rateController.prefabPath = "Prefabs/RateWindow";
+		s.rateController.andoidURL = "market://details?id=" + Application.identifier;
+		GameObject window = Prefab("RateWindow");
+		window.AddComponent<UIPanel>();
+		StarRate_Pref pref = window.AddComponent<StarRate_Pref>();
+		pref.textRate = Add<UILabel>("TextRate", window.transform);
+		pref.textAfterRate = Add<UILabel>("TextAfterRate", window.transform, false);
+		pref.starsParent = Obj("Stars", window.transform).transform;
+		pref.deltaEnableStar = 0.2f;
+		pref.stars = new StarRate[5];
+		for (int i = 0; i < pref.stars.Length; i++) {
+			StarRate star = pref.stars[i] = Add<StarRate>("Star_" + (i + 1), pref.starsParent);
+			star.value = i + 1;
+			star.activeStar = Obj("ActiveStar", star.transform, false);
+			star.activeStar.AddComponent<UI2DSprite>();
+			star.tweenAlpha = star.activeStar.AddComponent<TweenAlpha>();
+			star.tweenAlpha.from = 0f;
+			star.tweenAlpha.duration = 0.3f;
+			star.tweenAlpha.enabled = false;
+		}
+		Add<StarRate_BtnClose>("BtnClose", window.transform);
+		Host.RegisterResource(s.rateController.prefabPath, window);
+
+		s.languageChanger = Add<LanguageChanger>("LanguageChanger");
+		s.languageChanger.spritesLanguageInfo = new[] {
+			new SpriteLanguageInfo { ui2dSprite = Add<UI2DSprite>("Logo", ui), english = Sprite("logo_en"), russian = Sprite("logo_ru") },
+		};
+		s.languageChanger.labelsLanguageInfo = new[] {
+			new LabelLanguageInfo { uiLabel = Add<UILabel>("PlayLabel", ui), english = "Play", russian = "Играть" },
+		};
+
+		// A build's Resources/Sounds folder.
+		foreach (string clip in new[] { "Click", "Music" }) Host.RegisterResource("Sounds/" + clip, AudioClip.Create(clip, 1f));
+		s.soundPlayer = Add<SoundPlayer>("SoundPlayer");
+		s.soundPlayer.oneShotSoundsSource = s.soundPlayer.gameObject.AddComponent<AudioSource>();
+		s.soundPlayer.loopSoundSource = s.soundPlayer.gameObject.AddComponent<AudioSource>();
+		s.soundPlayer.sources = new[] { s.soundPlayer.oneShotSoundsSource, s.soundPlayer.loopSoundSource };
+
+		s.soundButton = Add<SoundVolumeController>("BtnSound", ui);
+		s.soundButton.spr = s.soundButton.gameObject.AddComponent<UI2DSprite>();
+		s.soundButton.btn = s.soundButton.gameObject.AddComponent<UIButton>();
+		s.soundButton.spriteOn = Sprite("sound_on");
+		s.soundButton.spriteOff = Sprite("sound_off");
+
+		// The settings panel brings its shade along; its tabs swap their sprites.
+		s.settingsPanel = Obj("SettingsPanel", ui, false);
+		s.settingsPanel.AddComponent<CopyActive>().copyObject = Obj("SettingsShade", ui, false);
+		s.tabs = new Tab[2];
+		for (int i = 0; i < s.tabs.Length; i++) {
+			s.tabs[i] = Add<Tab>("Tab_" + i, s.settingsPanel.transform);
+			s.tabs[i].gameObject.AddComponent<UI2DSprite>().sprite2D = s.tabs[i].spriteOff = Sprite("tab_off");
+			s.tabs[i].spriteOn = Sprite("tab_on");
+			s.tabs[i].gameObject.AddComponent<UIButton>();
+		}
+		for (int i = 0; i < s.tabs.Length; i++) {
+			var onClick = s.tabs[i].GetComponent<UIButton>().onClick;
+			onClick.Add(new EventDelegate(s.tabs[i], "TabSetActive_True"));
+			onClick.Add(new EventDelegate(s.tabs[1 - i], "TabSetActive_False"));
+		}
+		s.moreGamesButton = Add<OpenUrl>("BtnMoreGames", s.settingsPanel.transform);
+		s.moreGamesButton.andoidURL = "market://search?q=pub:Developer";
+
+		SpriteRenderer market = Add<SpriteRenderer>("MarketBadge", ui);
+		market.gameObject.AddComponent<ChangeMarketSprite>().spriteRend = market;
+		market.GetComponent<ChangeMarketSprite>().sprites = new[] { Sprite("market_ios"), Sprite("market_android") };
+
+		GameObject particles = Obj("MenuParticles", ui);
+		particles.AddComponent<ParticleSystem>();
+		particles.AddComponent<ParticleSystemRenderer>();
+		particles.AddComponent<ParticleNoTimeScale>();
+		Add<MeshRenderer>("MenuBackgroundTex").gameObject.AddComponent<animatedTex>();
 	}
 
 	static LanguageText Text(string name, string english, string russian)
