@@ -108,8 +108,18 @@ public class TweenAlpha : UITweener
 
 	public float value
 	{
-		get { UIRect r = GetComponent<UIRect>(); return r != null ? r.alpha : 1f; }
-		set { UIRect r = GetComponent<UIRect>(); if (r != null) r.alpha = value; }
+		get {
+			UIRect r = GetComponent<UIRect>();
+			if (r != null) return r.alpha;
+			SpriteRenderer s = GetComponent<SpriteRenderer>();
+			return s != null ? s.color.a : 1f;
+		}
+		set {
+			UIRect r = GetComponent<UIRect>();
+			if (r != null) { r.alpha = value; return; }
+			SpriteRenderer s = GetComponent<SpriteRenderer>();
+			if (s != null) { Color c = s.color; c.a = value; s.color = c; }
+		}
 	}
 	protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.LerpUnclamped(from, to, factor); }
 }
