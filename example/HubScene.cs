@@ -21,6 +21,17 @@ public class HubScene
 	public LanguageTexts languageTexts;
 	public Pet.CustomCurrencyData crystals;
 	public Pet.CustomCurrencyController crystalsController;
+	// BuildRewards
+	public UIButton simpleLockYes, shopLockYes, crystalsRewardYes, crystalsBuyYes;
+	public UILabel crystalsLabel;
+	public Pet.CustomCurrencyTBI crystalsGift;
+	public LockItem adsLockItem, shopLockItem;
+	public Pet.CustomCurrencyLI crystalsLockItem;
+	public OpenBonusPanel openBonus, closeBonus;
+	public Pet.DailyRewardsController dailyRewards;
+	public Roulette roulette;
+	public CustomTimeBasedItem rouletteSpin;
+	public PlayerPrefsToUILabel crystalsCollected;
 
 	public static void Build()
 	{
@@ -106,6 +117,102 @@ public class HubScene
 	/// <summary>Ads, timed items, lock items, crystals, daily rewards, roulette and achievements.</summary>
 	static void BuildRewards(HubScene s, Transform ui)
 	{
+		UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
+		{
+			UIButton button = Add<UIButton>(name, parent);
+			EventDelegate.Add(button.onClick, onClick);
+			return button;
+		}
+
+		RewardedVideoController rv = s.rewardedVideo;
+		Button("Yes", rv.rewardDialogUI.transform, () => rv.RewardDialogYes(true));
+		s.simpleLockYes = Button("Yes", rv.simpleLockDialogUI.transform, rv.SimpleLockDialogYes);
+		s.shopLockYes = Button("Yes", rv.shopLockDialogUI.transform, rv.ShopLockDialogYes);
+
+		// Crystals: the balance's label, a gift by video, the crystal dialogs' buttons.
+		s.crystals.useStartValue = true;
+		s.crystalsLabel = Add<UILabel>("CrystalsLabel", ui);
+		s.crystalsLabel.gameObject.AddComponent<TweenScale>().to = new Vector3(1.2f, 1.2f, 1f);
+		s.crystalsLabel.gameObject.AddComponent<Pet.CustomCurrencyLabelUpdater>();
+		Pet.CustomCurrencyController cc = s.crystalsController;
+		s.crystalsRewardYes = Button("Yes", cc.rewardDialogUI.transform, cc.RewardDialogYes);
+		s.crystalsBuyYes = Button("Yes", cc.buyDialogUI.transform, cc.BuyDialogYes);
+		s.crystalsGift = Add<Pet.CustomCurrencyTBI>("CrystalsGift", ui);
+		s.crystalsGift.itemIndex = 10;
+		s.crystalsGift.rewardType = TypeOfReward.Video;
+		s.crystalsGift.timerLabel = Add<UILabel>("Timer", s.crystalsGift.transform);
+
+		// Lock items: one unlocked by ads (the controller's lock UI), two bought (their own lock UI).
+		Transform shop = Obj("LockItems", ui).transform;
+		T Lock<T>(string name, TypeOfLock type, int index, int price) where T : LockItem
+		{
+			T item = Add<T>(name, shop);
+			item.typeLock = type;
+			item.itemIndex = index;
+			item.price = price;
+			item.lockOnStart = true;
+			item.useGlobalLock = type == TypeOfLock.Simple;
+			item.localLockUI = Obj("LockUI", item.transform);
+			item.priceLabel = LabelInBox("Price", item.transform);
+			item.currentCountAdsLabelUI = LabelInBox("CountAds", item.transform);
+			EventDelegate.Add(item.gameObject.AddComponent<UIButton>().onClick, item.ShowLockDialog);
+			return item;
+		}
+		s.adsLockItem = Lock<LockItem>("AdsItem", TypeOfLock.Simple, 1, 0);
+		s.shopLockItem = Lock<LockItem>("ShopItem", TypeOfLock.Shop, 2, 100);
+		s.crystalsLockItem = Lock<Pet.CustomCurrencyLI>("CrystalsItem", TypeOfLock.Shop, 3, 50);
+		s.crystalsLockItem.currencyType = Pet.CurrencyType.Crystals;
+		s.crystalsLockItem.currencyIcon = Add<UI2DSprite>("Icon", s.crystalsLockItem.transform);
+
+		// The bonus panel: daily rewards, the roulette and the crystals collected.
+		Transform panel = s.bonusPanel.transform;
+		s.openBonus = Add<OpenBonusPanel>("Btn_Bonus", s.selectContainer.transform);
+		s.openBonus.bonusPanel = s.bonusPanel;
+		s.openBonus.active = true;
+		s.closeBonus = Add<OpenBonusPanel>("Btn_Close", panel);
+		s.closeBonus.bonusPanel = s.bonusPanel;
+
+		Pet.DailyRewardsController dr = s.dailyRewards = Add<Pet.DailyRewardsController>("DailyRewards", panel);
+		var week = new[] {
+			(Pet.DailyRewardType.Money, "100"), (Pet.DailyRewardType.Crystals, "10"), (Pet.DailyRewardType.Money, "200"),
+			(Pet.DailyRewardType.GameItem, "ball"), (Pet.DailyRewardType.Crystals, "20"), (Pet.DailyRewardType.Money, "500"),
+			(Pet.DailyRewardType.Custom, "chest"),
+		};
+		dr.rewards = new Pet.DailyReward[week.Length];
+		dr.items = new Pet.DailyRewardItemMono[week.Length];
+		for (int i = 0; i < week.Length; i++) {
+			dr.rewards[i] = new Pet.DailyReward { type = week[i].Item1, value = week[i].Item2 };
+			Pet.DailyRewardItemMono item = dr.items[i] = Add<Pet.DailyRewardItemMono>("Day" + (i + 1), dr.transform);
+			item.rewardIcon = Add<UI2DSprite>("Icon", item.transform);
+			item.rewardValueLabel = Add<UILabel>("Value", item.transform);
+			item.dayLabel = Add<UILabel>("Day", item.transform);
+			item.claimedBg = Obj("Claimed", item.transform, false);
+			item.activeBg = Obj("Active", item.transform, false);
+		}
+		dr.claimButton = Add<Pet.ClaimButton>("Btn_Claim", dr.transform);
+		dr.claimButton.gameObject.AddComponent<UI2DSprite>();
+		dr.claimButton.gameObject.AddComponent<BoxCollider>();
+		Add<UILabel>("Label", dr.claimButton.transform);
+
+		Roulette r = s.roulette = Add<Roulette>("Roulette", panel);
+		r.prizes = new[] { 10, 20, 50, 100, 200, 500 };
+		r.wheelTween = Add<TweenRotation>("Wheel", r.transform);
+		r.wheelTween.enabled = false;
+		r.wheelTween.duration = 3f;
+		CustomTimeBasedItem spin = s.rouletteSpin = Add<CustomTimeBasedItem>("Btn_Spin", r.transform);
+		spin.itemIndex = 11;
+		spin.rouletteScript = r;
+		r.theButton = spin.gameObject.AddComponent<UIButton>();
+		spin.freeButton = Obj("Free", spin.transform);
+		spin.videoButton = Obj("Video", spin.transform);
+		spin.crystalsButton = Obj("Crystals", spin.transform);
+		spin.timerLabel = Add<UILabel>("Timer", spin.transform);
+
+		s.crystalsCollected = Add<PlayerPrefsToUILabel>("CrystalsCollected", panel);
+		s.crystalsCollected.gameObject.AddComponent<UILabel>();
+		s.crystalsCollected.playerPrefsKey = "Achieve_" + AchieveManager.TypeAchive.CollectCrystal;
+		s.crystalsCollected.defaultValue = "0";
+		s.crystalsCollected.prefix = "Crystals collected: ";
 	}
 
 	/// <summary>The rate window, language, sound and the small components.</summary>

@@ -23,7 +23,7 @@ public class Amaze_TBI : TimeBasedItem
         UpdateLastTime();
 
         // Unsubscribes so that later ads no longer trigger another skip.
-        AdMob.OnRewardedVideoShown -= OnVideoShown;
+        AdMob.OnRewardedVideoShown_Clear -= OnVideoShown;
     }
 
     public override void UpdateEffect() { }

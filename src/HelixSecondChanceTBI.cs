@@ -20,8 +20,7 @@ public class HelixSecondChanceTBI : TimeBasedItem
         available = false;
         UpdateLastTime();
 
-        // Unsubscribes from the _Clear event, unlike the maze and paint items, which use
-        // OnRewardedVideoShown.
+        // Unsubscribes from the _Clear event, to which RewardedVideoController subscribed it.
         AdMob.OnRewardedVideoShown_Clear -= OnVideoShown;
     }
 

@@ -21,7 +21,7 @@ public class PaintPop_TBI : TimeBasedItem
         available = false;
         UpdateLastTime();
 
-        AdMob.OnRewardedVideoShown -= OnVideoShown;
+        AdMob.OnRewardedVideoShown_Clear -= OnVideoShown;
     }
 
     public override void UpdateEffect() { }

@@ -15,8 +15,15 @@ namespace Pet
 			Instance = this;
 		}
 
+		/// <summary>
+		/// An item that built no event (such as CustomCurrencyTBI) logs nothing.
+		/// </summary>
 		public void AddLog(AnalitycsEvent _event)
 		{
+			if (_event == null)
+			{
+				return;
+			}
 			FirebaseAnalytics.LogEvent(_event.name, _event.parameters.ToArray());
 		}
 	}
