@@ -80,6 +80,11 @@ public class AmazeTests
 		Assert.True(s.main.gameOverWindowWin.activeSelf);
 		Assert.Equal(2, PlayerPrefs.GetInt("Amaze_CurrentLevel"));
 		Assert.False(s.skipLevel.available);
+
+		// A later video, shown for anything else, skips nothing more.
+		AdMob.Instance.ShowVideoBanner();
+		Host.Run(0.2f);
+		Assert.Equal(2, PlayerPrefs.GetInt("Amaze_CurrentLevel"));
 	}
 
 	[Fact]
