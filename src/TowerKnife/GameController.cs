@@ -288,7 +288,7 @@ namespace TowerKnife
         public IEnumerator PlayNextLevel()
         {
             MyDebug.Log("PlayNextLevel!");
-            PlayerPrefs.SetInt(fastGameStartPrefKey, playingLvlIndex + 1);
+            PlayerPrefs.SetInt(fastGameStartPrefKey, playingLvlIndex);
             PlayerPrefs.SetInt(deathCounterPrefKey, 0); //Reset death counter
             // Realtime wait, so the reload still happens if timeScale is 0.
             yield return new WaitForSecondsRealtime(2f);

@@ -239,6 +239,15 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Host.QueueLoad(sceneBuildIndex, mode); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Host.QueueLoad(Host.SceneIndex(sceneName), mode); }
 		public static Scene GetSceneByBuildIndex(int buildIndex) { return new Scene(buildIndex + 1); }
+		/// <summary>Destroys the scene's objects at once (those kept by DontDestroyOnLoad stay), so a
+		/// load queued after it builds the scene anew.</summary>
+		public static AsyncOperation UnloadSceneAsync(string sceneName)
+		{
+			int handle = Host.SceneIndex(sceneName) + 1;
+			foreach (GameObject g in Host.LiveObjects())
+				if (handle > 0 && g.m_SceneHandle == handle && g.transform.parent == null && !g.m_DontDestroyOnLoad) Host.DestroyNow(g);
+			return new AsyncOperation { isDone = true };
+		}
 
 		internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
