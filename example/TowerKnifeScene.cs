@@ -27,7 +27,7 @@ public class TowerKnifeScene
 	public GameObject gameWindow, winWindow, gameOverWindow, secondChanceWindow, shieldEffect;
 	public UILabel knifeCounter, rewardMoney;
 	public UISlider progress;
-	public GameObject knifePrefab, goldPrefab, slowPrefab, shieldPrefab;
+	public GameObject goldPrefab, slowPrefab, shieldPrefab;
 
 	public static void Build()
 	{
@@ -49,10 +49,9 @@ public class TowerKnifeScene
 		s.sound.getMoney = AudioClip.Create("getMoney", 0.3f);
 		Add<SceneReloader>("SceneReloader", root);
 
-		s.knifePrefab = KnifePrefab();
 		s.thrower = Add<KnifeThrower>("KnifeThrower", root);
 		s.thrower.transform.position = new Vector3(0f, 0f, -12f);
-		s.thrower.knifePrefab = s.knifePrefab;
+		s.thrower.knifePrefab = KnifePrefab();
 
 		s.tower = Add<Tower>("Tower", root);
 		s.tower.towerPartPrefab = RingPrefab();
@@ -268,8 +267,9 @@ public class TowerKnifeScene
 		Console.WriteLine("towerknife: level " + GameSettings.Instance.curLevelUI.text + " (next " + GameSettings.Instance.nextLevelUI.text + "), rings " + s.tower.towerProperties.towerParts.Count
 			+ " (lives " + string.Join(" ", s.tower.towerProperties.towerParts.Select(p => p.lifeCount)) + "), knives " + s.knifeCounter.text
 			+ ", coins " + HubScene.Current.coinsLabel.text);
+		float start = Time.time;
 		bool won = s.PlayRound();
-		Console.WriteLine("towerknife: " + (won ? "won" : "not won") + ", knives left " + s.knifeCounter.text + ", progress " + s.progress.value
+		Console.WriteLine("towerknife: " + (won ? "won" : "not won") + " in " + (Time.time - start).ToString("0.0") + " s, knives left " + s.knifeCounter.text + ", progress " + s.progress.value
 			+ ", reward " + s.rewardMoney.text + ", coins " + HubScene.Current.coinsLabel.text + ", crystals " + Pet.CustomCurrencyData.Instance.currentValue);
 		Console.WriteLine("towerknife: saved TH_CurrentPlayerLevel = " + PlayerPrefs.GetInt("TH_CurrentPlayerLevel") + ", FastGameLvlIndex = " + PlayerPrefs.GetInt("FastGameLvlIndex"));
 		Host.Run(2.1f);

@@ -106,7 +106,7 @@ public class TowerKnifeTests
 	{
 		TowerKnifeScene s = Open();
 		string knives = s.knifeCounter.text;
-		s.gc.BonusHit(Object.Instantiate(s.shieldPrefab).GetComponent<TowerBonus>());
+		s.gc.BonusHit(s.shieldPrefab.GetComponent<TowerBonus>());
 		Assert.True(s.shieldEffect.activeSelf);
 
 		ThrowAt(s, Obstacle(s.BottomRing));
@@ -207,7 +207,7 @@ public class TowerKnifeTests
 		float normal = Mathf.Abs(Mathf.DeltaAngle(y, ring.eulerAngles.y));
 		Assert.Equal(30f, normal, 1);
 
-		s.gc.BonusHit(Object.Instantiate(s.slowPrefab).GetComponent<TowerBonus>());
+		s.gc.BonusHit(s.slowPrefab.GetComponent<TowerBonus>());
 		Assert.All(s.tower.towerProperties.towerParts, r => Assert.Equal(s.gc.slowdownFactor, r.GetComponent<TowerRotator>().rotateSettings.slowdownFactor));
 		y = ring.eulerAngles.y;
 		Host.Run(0.5f);
