@@ -347,14 +347,15 @@ namespace UnityEngine
 			foreach (var pair in map.ToArray())
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
 
+			// The clone is placed before it is adopted, so its Awake sees where it stands.
 			Transform t = copy.transform;
+			if (parent != null) { t.m_Parent = parent; parent.m_Children.Add(t); }
 			if (position.HasValue) {
-				t.SetParent(parent, false);
 				t.position = position.Value;
 				t.rotation = rotation.Value;
-			} else if (parent != null) {
-				t.SetParent(parent, false);
-				if (worldPositionStays) { t.position = source.transform.position; t.rotation = source.transform.rotation; }
+			} else if (parent != null && worldPositionStays) {
+				t.position = source.transform.position;
+				t.rotation = source.transform.rotation;
 			}
 			Host.AdoptClone(copy);
 			return original is GameObject ? copy : (Object)map[original];
