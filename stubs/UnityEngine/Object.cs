@@ -353,7 +353,7 @@ namespace UnityEngine
 			if (position.HasValue) {
 				t.position = position.Value;
 				t.rotation = rotation.Value;
-			} else if (parent != null && worldPositionStays) {
+			} else if (parent == null || worldPositionStays) {
 				t.position = source.transform.position;
 				t.rotation = source.transform.rotation;
 			}
