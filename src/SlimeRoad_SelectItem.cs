@@ -54,7 +54,7 @@ public class SlimeRoad_SelectItem : MonoBehaviour {
                 return false;
             case SlimeRoad_SelectItem_LockType.LevelReached:
                 // The item unlocks once the current level reaches unlockValue.
-                if (HelixGame.Instance.currentLevel >= unlockValue) return false;
+                if (SlimeRoad_Controller.Instance.currentLevel >= unlockValue) return false;
                 else return true;
         }
         return false;

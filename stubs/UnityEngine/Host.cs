@@ -191,7 +191,7 @@ namespace UnityEngine
 		internal static void AdoptClone(GameObject root)
 		{
 			Transform p = root.transform.parent;
-			if (p != null && p.gameObject.m_IsAsset) return;
+			if (!root.m_IsAsset || (p != null && p.gameObject.m_IsAsset)) return;
 			Each(root, g => { g.m_IsAsset = false; Register(g); });
 			if (!Building) Activate(root);
 		}

@@ -401,7 +401,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Marks a stand-in component whose private fields are its serialized state.</summary>
-	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
+	/// <summary>Marks a stand-in component whose private fields (and its subclasses') are its serialized state.</summary>
+	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
 	sealed class StandInStateAttribute : Attribute { }
 }
