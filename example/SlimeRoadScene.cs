@@ -242,11 +242,7 @@ public class SlimeRoadScene
 		part.speedMoveRing = 0.4f;
 		if (mats.Length == 0) return go;
 		part.mf = go.AddComponent<MeshFilter>();
-		part.mf.sharedMesh = new Mesh {
-			name = name,
-			vertices = new[] { new Vector3(-0.45f, 0f, 0f), new Vector3(0.45f, 0f, 0f), new Vector3(-0.45f, 0f, 0.2f), new Vector3(0.45f, 0f, 0.2f) },
-			triangles = new[] { 0, 2, 1, 2, 3, 1 },
-		};
+		part.mf.sharedMesh = new Mesh { vertices = new[] { new Vector3(-0.45f, 0f, 0f), new Vector3(0.45f, 0f, 0f), new Vector3(-0.45f, 0f, 0.2f), new Vector3(0.45f, 0f, 0.2f) } };
 		part.CalculateVertexInfo();
 		part.mr = go.AddComponent<MeshRenderer>();
 		part.mr.sharedMaterials = mats;
