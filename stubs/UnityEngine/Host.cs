@@ -190,6 +190,7 @@ namespace UnityEngine
 
 		internal static void AdoptClone(GameObject root)
 		{
+			if (!root.m_IsAsset) return; // already adopted when Instantiate set its parent
 			Transform p = root.transform.parent;
 			if (p != null && p.gameObject.m_IsAsset) return;
 			Each(root, g => { g.m_IsAsset = false; Register(g); });
