@@ -190,7 +190,6 @@ namespace UnityEngine
 
 		internal static void AdoptClone(GameObject root)
 		{
-			if (!root.m_IsAsset) return; // already adopted when Instantiate set its parent
 			Transform p = root.transform.parent;
 			if (!root.m_IsAsset || (p != null && p.gameObject.m_IsAsset)) return;
 			Each(root, g => { g.m_IsAsset = false; Register(g); });
