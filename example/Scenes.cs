@@ -37,6 +37,7 @@ public static class Scenes
 		Host.RegisterScene(Hub, HubScene.Build);
 		foreach (Game game in Games) Host.RegisterScene(game.scene, game.build);
 		Host.RegisterScene(AmazeScene.LevelEditor, AmazeScene.BuildLevelEditor);
+		Host.RegisterScene(LoaderScene.Name, LoaderScene.Build);
 	}
 
 	/// <summary>Clears everything left from a run, registers the scenes and loads the hub.</summary>

@@ -17,8 +17,6 @@ public class LoadingScreen : MonoBehaviour
     public string loadingText = "Loading";
     public float dotsInterval = 0.3f;
 
-    private bool isShown;
-
     void Awake()
     {
         Instance = this;
@@ -26,13 +24,11 @@ public class LoadingScreen : MonoBehaviour
 
     public void Show()
     {
-        isShown = true;
         loadingScreenUI.SetActive(true);
     }
 
     public void Hide()
     {
-        isShown = false;
         loadingScreenUI.SetActive(false);
     }
 
@@ -42,7 +38,7 @@ public class LoadingScreen : MonoBehaviour
     public IEnumerator LabelUpdate()
     {
         int dots = 0;
-        while (isShown)
+        while (loadingScreenUI.activeSelf)
         {
             loadingLabelUI.text = loadingText + new string('.', dots);
             dots = (dots + 1) % 4;

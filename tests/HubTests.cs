@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +23,25 @@ public class HubTests
 
 		Host.Run(1.2f);
 		Assert.True(hub.menuBackground == null);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheLoaderShowsTheLoadsProgressThenTheHubReplacesIt()
+	{
+		Host.Reset();
+		Scenes.RegisterAll();
+		SceneManager.LoadScene(LoaderScene.Name);
+		Host.Step();
+		LoadingScreen loading = LoaderScene.Current.loadingScreen;
+		Assert.True(loading.progressPercentLabelUI.gameObject.activeSelf);
+		Assert.Equal("0%", loading.progressPercentLabelUI.text);
+		Assert.Equal("Loading", loading.loadingLabelUI.text);
+
+		Host.Step();
+		Assert.True(loading == null);
+		Assert.NotNull(HubScene.Current.ggGame);
+		Assert.Same(HubScene.Current.loadingScreen, LoadingScreen.Instance);
 		Assert.Empty(Host.Errors);
 	}
 }
