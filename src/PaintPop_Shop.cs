@@ -32,7 +32,7 @@ public class PaintPop_Shop : MonoBehaviour {
         for (int i = 0; i < shopsInfos.Length; i++) {
             for (int j = 0; j < shopsInfos[i].items.Length; j++) {
                 shopsInfos[i].items[j].itemIndex = j;
-                shopsInfos[i].items[j].gameObject.name = "PaintPop_" + (HG_SelectItem_Type)i + "_" + j;
+                shopsInfos[i].items[j].gameObject.name = "PaintPop_" + (PaintPop_SelectItem_Type)i + "_" + j;
             }
         }
     }
