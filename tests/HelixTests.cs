@@ -77,6 +77,8 @@ public class HelixTests
 		Assert.False(g.isStarted);
 		Assert.True(s.ball.rb.isKinematic);
 		Assert.Same(death.parentBlock, g.loseBlock);
+		// Every hit vibrates the phone.
+		Assert.Contains("Android: vibrate(20)", Host.Log);
 		// Five rings or fewer passed: no second chance.
 		Assert.False(g.secondChanceWindow.activeSelf);
 		Assert.Empty(Host.Errors);

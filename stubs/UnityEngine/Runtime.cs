@@ -164,11 +164,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>No Android device here: every call answers its default value (a blank object where
-	/// an object is asked for).</summary>
+	/// an object is asked for); a call that returns nothing is recorded in Host.Log.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
+		public void Call(string methodName, params object[] args) { Debug.Log("Android: " + methodName + "(" + string.Join(", ", args) + ")"); }
 		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
 		public T Get<T>(string fieldName) { return Default<T>(); }
 		public T GetStatic<T>(string fieldName) { return Default<T>(); }
