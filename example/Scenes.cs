@@ -40,10 +40,14 @@ public static class Scenes
 		Host.RegisterScene(LoaderScene.Name, LoaderScene.Build);
 	}
 
-	/// <summary>Clears everything left from a run, registers the scenes and loads the hub.</summary>
+	/// <summary>Clears everything left from a run (the ad service fills again), registers the scenes
+	/// and loads the hub.</summary>
 	public static HubScene StartHub()
 	{
 		Host.Reset();
+		GoogleMobileAds.Api.MobileAds.fill = true;
+		GoogleMobileAds.Api.MobileAds.shown.Clear();
+		Firebase.Analytics.FirebaseAnalytics.logged.Clear();
 		RegisterAll();
 		SceneManager.LoadScene(Hub);
 		Host.Step();

@@ -8,14 +8,6 @@ using Xunit;
 
 public class RewardsTests
 {
-	static HubScene StartHub()
-	{
-		MobileAds.fill = true;
-		MobileAds.shown.Clear();
-		FirebaseAnalytics.logged.Clear();
-		return Scenes.StartHub();
-	}
-
 	/// <summary>AdMob raises the video events from end-of-frame coroutines, two frames on.</summary>
 	static void WatchVideo() { Host.Run(0.1f); }
 
@@ -24,7 +16,7 @@ public class RewardsTests
 	[Fact]
 	public void BannerShowsInGameScenesAndInterstitialsKeepTheirSpacing()
 	{
-		HubScene hub = StartHub();
+		HubScene hub = Scenes.StartHub();
 		Assert.False(MobileAds.shown.ContainsKey("banner"));
 		hub.Open(MiniGameType.G3_HG);
 		Assert.Equal(1, MobileAds.shown["banner"]);
@@ -43,7 +35,7 @@ public class RewardsTests
 	[Fact]
 	public void RewardedVideoIsBroadcastOrReportedNotShown()
 	{
-		HubScene hub = StartHub();
+		HubScene hub = Scenes.StartHub();
 		var calls = new List<string>();
 		AdMob.OnRewardedVideoShown += () => calls.Add("shown");
 		AdMob.OnRewardedVideoShown_Clear += () => calls.Add("clear");
@@ -69,7 +61,7 @@ public class RewardsTests
 	[Fact]
 	public void CrystalGiftPaidByVideoWaitsForItsCooldown()
 	{
-		HubScene hub = StartHub();
+		HubScene hub = Scenes.StartHub();
 		Pet.CustomCurrencyTBI gift = hub.crystalsGift;
 		Pet.CustomCurrencyController cc = hub.crystalsController;
 		Host.Click(gift);
@@ -102,7 +94,7 @@ public class RewardsTests
 	[Fact]
 	public void CrystalsAreCountedShownAndBuyALockItem()
 	{
-		HubScene hub = StartHub();
+		HubScene hub = Scenes.StartHub();
 		Pet.CustomCurrencyController cc = hub.crystalsController;
 		Pet.CustomCurrencyLI item = hub.crystalsLockItem;
 		Assert.True(item.localLockUI.activeSelf);
@@ -132,7 +124,7 @@ public class RewardsTests
 	[Fact]
 	public void LockItemsUnlockByAnAdOrWithEnoughCoins()
 	{
-		HubScene hub = StartHub();
+		HubScene hub = Scenes.StartHub();
 		RewardedVideoController rv = hub.rewardedVideo;
 		LockItem shopItem = hub.shopLockItem;
 		Host.Click(shopItem);
@@ -171,7 +163,7 @@ public class RewardsTests
 	[Fact]
 	public void DailyRewardIsClaimedOnceADay()
 	{
-		HubScene hub = StartHub();
+		HubScene hub = Scenes.StartHub();
 		Pet.DailyRewardsController dr = hub.dailyRewards;
 		Host.Click(hub.openBonus);
 		Host.Step();
@@ -204,7 +196,7 @@ public class RewardsTests
 	[Fact]
 	public void RouletteSpinsFreeThenByVideoThenForCrystals()
 	{
-		HubScene hub = StartHub();
+		HubScene hub = Scenes.StartHub();
 		Host.Click(hub.openBonus);
 		Host.Step();
 		CustomTimeBasedItem spin = hub.rouletteSpin;
