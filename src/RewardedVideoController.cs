@@ -139,12 +139,6 @@ public class RewardedVideoController : MonoBehaviour
         }
     }
 
-    public void CloseLockDialogs()
-    {
-        simpleLockDialogUI.SetActive(false);
-        shopLockDialogUI.SetActive(false);
-    }
-
     /// <summary>
     /// The flag tells whether the item is unlocked; the lock UI of its type shows while it is not.
     /// </summary>
@@ -221,11 +215,6 @@ public class RewardedVideoController : MonoBehaviour
         {
             ShowVideoBanner();
         }
-    }
-
-    public void CloseRewardDialog()
-    {
-        rewardDialogUI.SetActive(false);
     }
 
     void LogTimeBasedItem()

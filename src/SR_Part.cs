@@ -15,7 +15,6 @@ public class SR_Part : MonoBehaviour {
 
     [Header("Rings")]
     public SR_Ring[] rings;
-    public SR_RoadGenerator_RingsCondition ringsCondition;
     public float distanceTake = 0.08f;
     public float[] offsets_X_For3Colors;
     public float[] offsets_X_For4Colors;
@@ -44,7 +43,6 @@ public class SR_Part : MonoBehaviour {
     /// </summary>
     public void SetRings(SR_Ring[] _rings, SR_RoadGenerator_RingsCondition _condition) {
         rings = _rings;
-        ringsCondition = _condition;
         for (int i = 0; i < rings.Length; i++) {
             rings[i].Init();
         }

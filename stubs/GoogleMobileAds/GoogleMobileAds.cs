@@ -22,24 +22,17 @@ namespace GoogleMobileAds.Api
 
 	public class AdSize
 	{
-		public static readonly AdSize Banner = new AdSize(320, 50);
-		public static readonly AdSize Leaderboard = new AdSize(728, 90);
-		public AdSize(int width, int height) { Width = width; Height = height; }
-		public int Width { get; }
-		public int Height { get; }
+		public static readonly AdSize Banner = new AdSize(), Leaderboard = new AdSize();
 	}
 
+	/// <summary>The stand-in service fills every request alike, so a request carries nothing.</summary>
 	public class AdRequest
 	{
-		public List<string> TestDevices { get; } = new List<string>();
-		public Dictionary<string, string> Extras { get; } = new Dictionary<string, string>();
-
 		public class Builder
 		{
-			readonly AdRequest request = new AdRequest();
-			public Builder AddTestDevice(string deviceId) { request.TestDevices.Add(deviceId); return this; }
-			public Builder AddExtra(string key, string value) { request.Extras[key] = value; return this; }
-			public AdRequest Build() { return request; }
+			public Builder AddTestDevice(string deviceId) { return this; }
+			public Builder AddExtra(string key, string value) { return this; }
+			public AdRequest Build() { return new AdRequest(); }
 		}
 	}
 
@@ -59,15 +52,14 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
-		public bool IsShown { get; private set; }
 		public void LoadAd(AdRequest request)
 		{
-			if (MobileAds.fill) { IsShown = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
+			if (MobileAds.fill) OnAdLoaded?.Invoke(this, EventArgs.Empty);
 			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
 		}
-		public void Show() { IsShown = true; MobileAds.CountShown("banner"); }
-		public void Hide() { IsShown = false; }
-		public void Destroy() { IsShown = false; }
+		public void Show() { MobileAds.CountShown("banner"); }
+		public void Hide() { }
+		public void Destroy() { }
 	}
 
 	public class InterstitialAd

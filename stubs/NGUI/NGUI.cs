@@ -18,7 +18,6 @@ public class EventDelegate
 
 	public MonoBehaviour target;
 	public string methodName;
-	public bool oneShot;
 	Callback m_Callback;
 
 	public EventDelegate() { }
@@ -36,20 +35,11 @@ public class EventDelegate
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
-		foreach (EventDelegate del in list.ToArray()) {
-			del.Execute();
-			if (del.oneShot) list.Remove(del);
-		}
+		foreach (EventDelegate del in list.ToArray()) del.Execute();
 	}
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
-	{
-		var del = new EventDelegate(callback) { oneShot = oneShot };
-		list.Add(del);
-		return del;
-	}
-	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot = false) { ev.oneShot = oneShot; list.Add(ev); }
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback) { list.Clear(); return Add(list, callback); }
-	public static void Set(List<EventDelegate> list, EventDelegate del) { list.Clear(); list.Add(del); }
+	public static void Add(List<EventDelegate> list, Callback callback) { list.Add(new EventDelegate(callback)); }
+	public static void Add(List<EventDelegate> list, EventDelegate del) { list.Add(del); }
+	public static void Set(List<EventDelegate> list, Callback callback) { list.Clear(); Add(list, callback); }
 }
 
 public class UIRect : MonoBehaviour
@@ -62,7 +52,6 @@ public class UIWidget : UIRect
 	[SerializeField] protected Color mColor = Color.white;
 	public int width = 100;
 	public int height = 100;
-	public int depth;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
@@ -103,10 +92,7 @@ public class UITexture : UIBasicSprite
 	public Texture mainTexture;
 }
 
-public class UIButtonColor : UIWidgetContainer { }
-public class UIWidgetContainer : MonoBehaviour { }
-
-public class UIButton : UIButtonColor
+public class UIButton : MonoBehaviour
 {
 	public bool isEnabled = true;
 	public string normalSprite = "";
@@ -121,48 +107,29 @@ public class UIButton : UIButtonColor
 
 public class UIPanel : UIRect
 {
-	public GameObject anchorTarget;
-	public void SetAnchor(GameObject go, int left, int bottom, int right, int top) { anchorTarget = go; }
+	public void SetAnchor(GameObject go, int left, int bottom, int right, int top) { }
 }
 
-/// <summary>Lays its active children out in rows of maxPerLine.</summary>
-public class UIGrid : UIWidgetContainer
+/// <summary>Keeps its layout settings; nothing is laid out.</summary>
+public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement;
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-
-	public void Reposition()
-	{
-		int i = 0;
-		foreach (Transform child in transform) {
-			if (!child.gameObject.activeSelf) continue;
-			int line = maxPerLine > 0 ? i / maxPerLine : 0, pos = maxPerLine > 0 ? i % maxPerLine : i;
-			child.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(pos * cellWidth, -line * cellHeight, 0f)
-				: new Vector3(line * cellWidth, -pos * cellHeight, 0f);
-			i++;
-		}
-	}
 }
 
 public class UIScrollView : MonoBehaviour
 {
-	public bool wasReset { get; private set; }
-	public void ResetPosition() { wasReset = true; }
+	public void ResetPosition() { }
 }
 
 public class UICenterOnClick : MonoBehaviour
 {
-	public bool clicked { get; private set; }
-	public void Click() { clicked = true; }
+	public void Click() { }
 }
 
 /// <summary>A value from 0 to 1, snapped to numberOfSteps when it has more than one.</summary>
-public class UIProgressBar : UIWidgetContainer
+public class UIProgressBar : MonoBehaviour
 {
 	public int numberOfSteps;
 	public List<EventDelegate> onChange = new List<EventDelegate>();

@@ -34,8 +34,6 @@ public abstract class UITweener : MonoBehaviour
 			return mAmountPerDelta;
 		}
 	}
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-	public bool isForward { get { return amountPerDelta > 0f; } }
 
 	void Update()
 	{
@@ -69,9 +67,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
@@ -79,7 +74,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 	public void Play(bool forward)
 	{
 		mAmountPerDelta = Mathf.Abs(amountPerDelta);
@@ -91,11 +85,6 @@ public abstract class UITweener : MonoBehaviour
 		mStarted = false;
 		mFactor = amountPerDelta < 0f ? 1f : 0f;
 		Sample(mFactor, false);
-	}
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta; else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);

@@ -10,9 +10,7 @@ namespace UnityEngine
 	// ---- physics ---------------------------------------------------------------------------------
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum ForceMode2D { Force, Impulse }
 	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
 	[Flags]
 	public enum RigidbodyConstraints
@@ -57,7 +55,6 @@ namespace UnityEngine
 			Vector3 dir = (dist > 0f ? d / dist : Vector3.up) + Vector3.up * upwardsModifier;
 			AddForce(dir.normalized * force * (radius > 0f ? 1f - dist / radius : 1f), mode);
 		}
-		public void MovePosition(Vector3 position) { transform.position = position; }
 	}
 
 	[StandInState]
@@ -68,12 +65,8 @@ namespace UnityEngine
 		public bool simulated { get; set; } = true;
 		public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
 		public RigidbodyType2D bodyType { get; set; }
-		public float gravityScale { get; set; } = 1f;
 		public float mass { get; set; } = 1f;
-		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-		{
-			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-		}
+		public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
 	}
 
 	[StandInState]
@@ -112,18 +105,9 @@ namespace UnityEngine
 		internal override Bounds LocalBounds() { return new Bounds(center, Vector3.one * radius * 2f); }
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		internal override Bounds LocalBounds() { return new Bounds(center, new Vector3(radius * 2f, height, radius * 2f)); }
-	}
-
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 		internal override Bounds LocalBounds() { return sharedMesh != null ? sharedMesh.bounds : base.LocalBounds(); }
 	}
 
@@ -134,7 +118,6 @@ namespace UnityEngine
 	}
 	public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
 	public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
-	public class PolygonCollider2D : Collider2D { }
 	public class EdgeCollider2D : Collider2D { public Vector2[] points { get; set; } = new Vector2[0]; }
 	public class CompositeCollider2D : Collider2D { }
 
@@ -165,7 +148,6 @@ namespace UnityEngine
 		}
 		public Collider collider { get; }
 		public ContactPoint[] contacts { get; }
-		public Vector3 relativeVelocity { get; set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
@@ -178,7 +160,6 @@ namespace UnityEngine
 		public Collider2D collider { get; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Vector2 relativeVelocity { get; set; }
 	}
 
 	public static class Physics
@@ -236,7 +217,6 @@ namespace UnityEngine
 	}
 
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
 	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	/// <summary>Keeps its pixels.</summary>
@@ -247,11 +227,7 @@ namespace UnityEngine
 		public TextureWrapMode wrapMode { get; set; }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; m_Pixels = new Color[width * height]; }
 		public bool Resize(int width, int height) { this.width = width; this.height = height; m_Pixels = new Color[width * height]; return true; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < width && y < height ? m_Pixels[y * width + x] : Color.clear; }
-		public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
-		public void SetPixels(Color[] colors) { m_Pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
 		internal override Object CloneAsset() { var t = (Texture2D)base.CloneAsset(); t.m_Pixels = (Color[])m_Pixels.Clone(); return t; }
 	}
@@ -277,7 +253,6 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public int renderQueue { get; set; }
 
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { CopyPropertiesFromMaterial(source); shader = source.shader; name = source.name; }
@@ -294,8 +269,6 @@ namespace UnityEngine
 			m_Floats = new Dictionary<string, float>(mat.m_Floats);
 			mainTexture = mat.mainTexture;
 		}
-		public void EnableKeyword(string keyword) { }
-		public void DisableKeyword(string keyword) { }
 		internal override Object CloneAsset() { return new Material(this); }
 	}
 
@@ -304,13 +277,10 @@ namespace UnityEngine
 	{
 		Vector3[] m_Vertices = new Vector3[0];
 		public int[] triangles { get; set; } = new int[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public Bounds bounds { get; set; }
-		public void Clear() { m_Vertices = new Vector3[0]; triangles = new int[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; bounds = default(Bounds); }
+		public void Clear() { m_Vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; bounds = default(Bounds); }
 		public void RecalculateNormals() { }
 		public void RecalculateBounds()
 		{
@@ -321,7 +291,7 @@ namespace UnityEngine
 		}
 		internal override Object CloneAsset()
 		{
-			var m = new Mesh { name = name, vertices = m_Vertices, triangles = (int[])triangles.Clone(), normals = (Vector3[])normals.Clone(), uv = (Vector2[])uv.Clone(), colors = (Color[])colors.Clone() };
+			var m = new Mesh { name = name, vertices = m_Vertices, triangles = (int[])triangles.Clone(), colors = (Color[])colors.Clone() };
 			return m;
 		}
 	}
@@ -344,8 +314,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ShadowCastingMode { Off, On }
-
 	/// <summary>material is this renderer's own copy of the shared material, made on first use.</summary>
 	[StandInState]
 	public class Renderer : Component
@@ -354,10 +322,7 @@ namespace UnityEngine
 		[NonSerialized] bool m_Owned;
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public ShadowCastingMode shadowCastingMode { get; set; }
-		public bool receiveShadows { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -389,12 +354,9 @@ namespace UnityEngine
 	{
 		Vector3[] m_Positions = new Vector3[0];
 		public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, value); } }
-		public float startWidth { get; set; }
-		public float endWidth { get; set; }
 		public Color startColor { get; set; }
 		public Color endColor { get; set; }
 		public void SetPosition(int index, Vector3 p) { m_Positions[index] = p; }
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
 	}
 
 	/// <summary>Keeps its blend shape weights.</summary>
@@ -414,16 +376,9 @@ namespace UnityEngine
 		public Vector2 size { get; set; } = Vector2.one;
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
 	}
 
 	public class ParticleSystemRenderer : Renderer { }
-
-	public class TrailRenderer : Renderer
-	{
-		public float time { get; set; }
-		public void Clear() { }
-	}
 
 	/// <summary>Keeps whether it plays and its main settings; emits nothing.</summary>
 	[StandInState]
@@ -433,11 +388,8 @@ namespace UnityEngine
 		MainModule.Data m_Main = new MainModule.Data();
 		EmissionModule.Data m_Emission = new EmissionModule.Data();
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing; } }
 		public float time { get; set; }
 		public float duration { get { return m_Main.duration; } }
-		public int particleCount { get { return 0; } }
 		public MainModule main { get { return new MainModule(m_Main); } }
 		public EmissionModule emission { get { return new EmissionModule(m_Emission); } }
 		public void Play() { Play(true); }
@@ -448,7 +400,6 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { m_Paused = true; if (withChildren) Children(p => p.Pause(false)); }
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { }
-		public void Emit(int count) { }
 		public void Simulate(float t, bool withChildren = true, bool restart = true)
 		{
 			time = restart ? t : time + t;
@@ -476,25 +427,23 @@ namespace UnityEngine
 
 		public struct MainModule
 		{
-			[Serializable] internal class Data { public MinMaxGradient startColor = new MinMaxGradient(Color.white); public MinMaxCurve startSize = 1f, startSpeed = 5f, startLifetime = 5f; public bool loop = true; public float duration = 5f; }
+			[Serializable] internal class Data { public MinMaxGradient startColor = new MinMaxGradient(Color.white); public MinMaxCurve startSize = 1f, startSpeed = 5f; public bool loop = true; public float duration = 5f; }
 			readonly Data m_Data;
 			internal MainModule(Data data) { m_Data = data; }
 			public MinMaxGradient startColor { get { return m_Data.startColor; } set { m_Data.startColor = value; } }
 			public MinMaxCurve startSize { get { return m_Data.startSize; } set { m_Data.startSize = value; } }
 			public float startSizeMultiplier { get { return m_Data.startSize.constant; } set { m_Data.startSize = value; } }
 			public MinMaxCurve startSpeed { get { return m_Data.startSpeed; } set { m_Data.startSpeed = value; } }
-			public MinMaxCurve startLifetime { get { return m_Data.startLifetime; } set { m_Data.startLifetime = value; } }
 			public bool loop { get { return m_Data.loop; } set { m_Data.loop = value; } }
 			public float duration { get { return m_Data.duration; } }
 		}
 
 		public struct EmissionModule
 		{
-			[Serializable] internal class Data { public bool enabled = true; public MinMaxCurve rateOverTime = 10f; }
+			[Serializable] internal class Data { public bool enabled = true; }
 			readonly Data m_Data;
 			internal EmissionModule(Data data) { m_Data = data; }
 			public bool enabled { get { return m_Data.enabled; } set { m_Data.enabled = value; } }
-			public MinMaxCurve rateOverTime { get { return m_Data.rateOverTime; } set { m_Data.rateOverTime = value; } }
 		}
 	}
 
@@ -504,46 +453,20 @@ namespace UnityEngine
 	{
 		public Color backgroundColor { get; set; }
 		public CameraClearFlags clearFlags { get; set; }
-		public float fieldOfView { get; set; } = 60f;
-		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; }
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
 		{
 			get { return Host.LiveObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
 		}
-		/// <summary>Orthographic mapping: the screen's height spans twice orthographicSize.</summary>
-		public Vector3 ScreenToWorldPoint(Vector3 p)
-		{
-			float unit = 2f * orthographicSize / Screen.height;
-			Vector3 local = new Vector3((p.x - Screen.width * 0.5f) * unit, (p.y - Screen.height * 0.5f) * unit, p.z);
-			return transform.TransformPoint(local);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			float unit = 2f * orthographicSize / Screen.height;
-			Vector3 local = transform.InverseTransformPoint(p);
-			return new Vector3(local.x / unit + Screen.width * 0.5f, local.y / unit + Screen.height * 0.5f, local.z);
-		}
-		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), transform.forward); }
 	}
 
 	public class Light : Behaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
 	}
 
 	public class Canvas : Behaviour { }
-	public class Animator : Behaviour
-	{
-		public float speed { get; set; } = 1f;
-		public void SetTrigger(string name) { }
-		public void Play(string stateName) { }
-	}
-
 	public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
-	public enum AmbientMode { Skybox, Trilight, Flat = 3 }
 
 	public static class RenderSettings
 	{
@@ -557,7 +480,6 @@ namespace UnityEngine
 		public static Color ambientSkyColor { get; set; }
 		public static Color ambientEquatorColor { get; set; }
 		public static Color ambientGroundColor { get; set; }
-		public static AmbientMode ambientMode { get; set; }
 	}
 
 	// ---- audio -----------------------------------------------------------------------------------
@@ -579,7 +501,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public bool playOnAwake { get; set; }
 		/// <summary>Stand-in only: every clip this source started, in order.</summary>
 		public List<AudioClip> played { get; private set; } = new List<AudioClip>();
 		public bool isPlaying

@@ -27,8 +27,6 @@ namespace UnityEngine
 		static bool s_EndOfFramePhase;
 		static float s_FixedAccumulator;
 
-		/// <summary>Layer names by index, for LayerMask.NameToLayer.</summary>
-		public static string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		/// <summary>Exceptions thrown by the game's callbacks; Unity logs them and goes on, and so does the host.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 		/// <summary>Everything Debug.Log printed.</summary>
@@ -52,7 +50,6 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal static int SceneCount { get { return s_Scenes.Count; } }
 		internal static string SceneName(int index) { return index >= 0 && index < s_Scenes.Count ? s_Scenes[index].Key : null; }
 		internal static int SceneIndex(string name) { return s_Scenes.FindIndex(s => s.Key == name); }
 		internal static AsyncOperation QueueLoad(int index, LoadSceneMode mode)
@@ -84,7 +81,7 @@ namespace UnityEngine
 			Input.s_ButtonsUp.Add(button);
 		}
 		public static void KeyDown(KeyCode key) { Input.s_Keys.Add(key); Input.s_KeysDown.Add(key); }
-		public static void KeyUp(KeyCode key) { Input.s_Keys.Remove(key); Input.s_KeysUp.Add(key); }
+		public static void KeyUp(KeyCode key) { Input.s_Keys.Remove(key); }
 		public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
 		public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches; }
 		/// <summary>What NGUI does on a click: sends OnClick to the object.</summary>
@@ -339,7 +336,7 @@ namespace UnityEngine
 				if (c is Behaviour b) {
 					DisableBehaviour(b);
 					if (b.m_Awoken) CallIfAny(b, "OnDestroy");
-					if (b is MonoBehaviour m) { StopCoroutines(m, x => true); CancelInvoke(m, null); }
+					if (b is MonoBehaviour m) { StopCoroutines(m, x => true); CancelInvoke(m); }
 				}
 				c.gameObject.m_Components.Remove(c);
 				c.m_Destroyed = true;
@@ -352,7 +349,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in g.m_Components.ToArray()) {
 				if (c is Behaviour b && b.m_Awoken) CallIfAny(b, "OnDestroy");
-				if (c is MonoBehaviour m) { StopCoroutines(m, x => true); CancelInvoke(m, null); }
+				if (c is MonoBehaviour m) { StopCoroutines(m, x => true); CancelInvoke(m); }
 			}
 			foreach (Transform child in g.transform.m_Children.ToArray()) DestroyTree(child.gameObject);
 			foreach (Component c in g.m_Components) c.m_Destroyed = true;
@@ -388,7 +385,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+			var c = new Coroutine { m_Owner = owner, m_MethodName = methodName };
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			Advance(c);
@@ -442,22 +439,21 @@ namespace UnityEngine
 				if (Ready(c)) Advance(c);
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_Invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+			s_Invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		internal static void CancelInvoke(MonoBehaviour owner)
 		{
-			s_Invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
+			s_Invokes.RemoveAll(i => i.owner == (object)owner);
 		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return s_Invokes.Any(i => i.owner == (object)owner && i.method == method); }
 
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry i in s_Invokes.ToArray()) {
 				if (i.time > Time.time + 1E-05f || !s_Invokes.Contains(i)) continue;
-				if (i.repeat > 0f) i.time += i.repeat; else s_Invokes.Remove(i);
-				if (i.owner.m_Destroyed) { s_Invokes.Remove(i); continue; }
+				s_Invokes.Remove(i);
+				if (i.owner.m_Destroyed) continue;
 				MethodInfo m = FindMethod(i.owner.GetType(), i.method, 0);
 				if (m != null) Call(i.owner, m, null);
 			}
@@ -474,7 +470,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public string method;
-			public float time, repeat;
+			public float time;
 		}
 	}
 
@@ -483,7 +479,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Root;
 		internal string m_MethodName;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;
@@ -511,6 +506,5 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

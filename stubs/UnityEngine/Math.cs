@@ -9,7 +9,6 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) { return Math.Abs(f); }
@@ -18,24 +17,19 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-		public static float InverseLerp(float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0f; }
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if (Abs(target - current) <= maxDelta) return target;
@@ -48,8 +42,6 @@ namespace UnityEngine
 			float d = Repeat(target - current, 360f);
 			return d > 180f ? d - 360f : d;
 		}
-		public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
-		public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), 1.1E-44f); }
 	}
 
 	[Serializable]
@@ -129,8 +121,6 @@ namespace UnityEngine
 			if (m <= maxDelta || m == 0f) return target;
 			return current + d / m * maxDelta;
 		}
-		public static Vector3 ClampMagnitude(Vector3 v, float max) { return v.sqrMagnitude > max * max ? v.normalized * max : v; }
-		public static Vector3 Project(Vector3 v, Vector3 n) { float s = Dot(n, n); return s < Mathf.Epsilon ? zero : n * Dot(v, n) / s; }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -144,13 +134,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
 		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-	}
-
-	[Serializable]
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 
 	[Serializable]
@@ -259,17 +242,6 @@ namespace UnityEngine
 			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).Normalized();
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return Lerp(a, b, t); }
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)
-		{
-			float angle = Angle(from, to);
-			return angle == 0f ? to : Lerp(from, to, Mathf.Min(1f, maxDegrees / angle));
-		}
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
@@ -303,19 +275,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Color c && this == c; }
 		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
-	}
-
-	[Serializable]
-	public struct Color32
-	{
-		public byte r, g, b, a;
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255f),
-				(byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255f));
-		}
 	}
 
 	public struct Ray
@@ -371,13 +330,6 @@ namespace UnityEngine
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask m) { return m.m_Mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
-		public static int NameToLayer(string name) { return Array.IndexOf(Host.layerNames, name); }
-		public static int GetMask(params string[] names)
-		{
-			int mask = 0;
-			foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 
 	/// <summary>Seedable; the int Range excludes its max, as Unity's does.</summary>
@@ -407,8 +359,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum GradientMode { Blend, Fixed }
-
 	[Serializable]
 	public struct GradientColorKey
 	{
@@ -416,41 +366,23 @@ namespace UnityEngine
 		public GradientColorKey(Color col, float time) { color = col; this.time = time; }
 	}
 
-	[Serializable]
-	public struct GradientAlphaKey
-	{
-		public float alpha, time;
-		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
-	}
-
+	/// <summary>Blends between its colour keys; its alpha is 1, Unity's default alpha key.</summary>
 	[Serializable]
 	public class Gradient
 	{
 		public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-		public GradientMode mode;
-		public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
 		public Color Evaluate(float t)
 		{
-			Color c = Color.white;
+			Color c = colorKeys[colorKeys.Length - 1].color;
 			for (int i = 0; i < colorKeys.Length; i++) {
-				if (i == colorKeys.Length - 1 || t <= colorKeys[i].time) {
-					if (i == 0 || t >= colorKeys[i].time || mode == GradientMode.Fixed) { c = colorKeys[i].color; break; }
+				if (t <= colorKeys[i].time) {
+					if (i == 0) { c = colorKeys[0].color; break; }
 					GradientColorKey k0 = colorKeys[i - 1], k1 = colorKeys[i];
 					c = Color.Lerp(k0.color, k1.color, (t - k0.time) / Mathf.Max(k1.time - k0.time, 1E-06f));
 					break;
 				}
 			}
-			float a = 1f;
-			for (int i = 0; i < alphaKeys.Length; i++) {
-				if (i == alphaKeys.Length - 1 || t <= alphaKeys[i].time) {
-					if (i == 0 || t >= alphaKeys[i].time) { a = alphaKeys[i].alpha; break; }
-					GradientAlphaKey k0 = alphaKeys[i - 1], k1 = alphaKeys[i];
-					a = Mathf.Lerp(k0.alpha, k1.alpha, (t - k0.time) / Mathf.Max(k1.time - k0.time, 1E-06f));
-					break;
-				}
-			}
-			c.a = a;
+			c.a = 1f;
 			return c;
 		}
 	}

@@ -10,7 +10,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -20,8 +19,6 @@ namespace UnityEngine
 		string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return m_Id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -101,10 +98,6 @@ namespace UnityEngine
 			m_GameObject.SendMessage(methodName, value, options);
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			m_GameObject.BroadcastMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -123,13 +116,10 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
@@ -140,16 +130,10 @@ namespace UnityEngine
 			IEnumerator e = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
 			return Host.StartCoroutine(this, e, methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => c.m_Root == routine); }
-		public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.m_MethodName == methodName); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
+		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
 	}
 
 	public sealed class GameObject : Object
@@ -248,25 +232,10 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.m_Children.ToArray())
-				child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
 			return Host.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			return Host.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Host.LiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 		}
 	}
 

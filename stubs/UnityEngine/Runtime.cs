@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeSinceLevelLoad { get { return time; } }
 
 		internal static void Reset()
 		{
@@ -32,9 +31,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -44,23 +41,20 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static readonly HashSet<int> s_Buttons = new HashSet<int>(), s_ButtonsDown = new HashSet<int>(), s_ButtonsUp = new HashSet<int>();
-		internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		internal static Touch[] s_Touches = new Touch[0];
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static Touch[] touches { get { return s_Touches; } }
-		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static bool GetMouseButton(int button) { return s_Buttons.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return s_ButtonsDown.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return s_ButtonsUp.Contains(button); }
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 		public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }
 
-		internal static void EndFrame() { s_ButtonsDown.Clear(); s_ButtonsUp.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear(); }
+		internal static void EndFrame() { s_ButtonsDown.Clear(); s_ButtonsUp.Clear(); s_KeysDown.Clear(); }
 		internal static void Reset()
 		{
 			EndFrame(); s_Buttons.Clear(); s_Keys.Clear(); s_Axes.Clear();
@@ -74,27 +68,16 @@ namespace UnityEngine
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
 		public static int sleepTimeout { get; set; }
-		public static float dpi { get { return 420f; } }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public enum SystemLanguage { English, Russian, German, French, Spanish, Italian, Portuguese, Chinese, Japanese, Korean, Turkish, Ukrainian, Unknown }
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, LinuxPlayer }
 
 	public static class Application
 	{
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		/// <summary>The device's language; the host sets it.</summary>
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string identifier { get { return "com.example.game"; } }
-		public static string version { get { return "1.0"; } }
 		public static bool quitRequested { get; private set; }
 
 		/// <summary>No browser here: the URL is recorded in Host.OpenedUrls and printed.</summary>
@@ -186,29 +169,17 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)]
 	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-}
-
-namespace UnityEngine.Serialization
-{
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }
 
 namespace UnityEngine.SceneManagement
@@ -221,7 +192,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(int handle) { m_Handle = handle; }
 		public int buildIndex { get { return m_Handle - 1; } }
 		public string name { get { return Host.SceneName(m_Handle - 1); } }
-		public bool IsValid() { return m_Handle > 0; }
 		public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
 		public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
 		public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -233,11 +203,9 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCountInBuildSettings { get { return Host.SceneCount; } }
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Host.QueueLoad(Host.SceneIndex(sceneName), mode); }
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Host.QueueLoad(sceneBuildIndex, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Host.QueueLoad(Host.SceneIndex(sceneName), mode); }
 		public static Scene GetSceneByBuildIndex(int buildIndex) { return new Scene(buildIndex + 1); }
 		/// <summary>Destroys the scene's objects at once (those kept by DontDestroyOnLoad stay), so a
 		/// load queued after it builds the scene anew.</summary>
