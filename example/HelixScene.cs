@@ -75,6 +75,7 @@ public class HelixScene
 			b.models[i] = Obj("Model_" + i, b.transform, i == 0);
 			b.models[i].AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = "Ball_" + i };
 		}
+		b.currentModel = b.models[0];
 		b.mr = b.models[0].GetComponent<MeshRenderer>();
 		b.particleHit = Add<ParticleSystem>("ParticleHit", b.transform);
 		b.particleFly = Add<ParticleSystem>("ParticleFly", b.transform);

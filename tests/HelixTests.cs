@@ -4,10 +4,11 @@ using Xunit;
 
 public class HelixTests
 {
-	static HelixScene Open(int level = 1)
+	static HelixScene Open(int level = 1, int ball = 0)
 	{
 		HubScene hub = Scenes.StartHub();
 		if (level != 1) PlayerPrefs.SetInt("HelixGame_CurrentLevel", level);
+		if (ball != 0) PlayerPrefs.SetInt("HelixGame_LastPreparedBallIndex", ball);
 		hub.Open(MiniGameType.G1_Helix);
 		return HelixScene.Current;
 	}
@@ -215,5 +216,9 @@ public class HelixTests
 		Assert.Equal(s.selectBalls[1].color, s.ball.basicColor);
 		Assert.Equal(1, PlayerPrefs.GetInt("HelixGame_LastPreparedBallIndex"));
 		Assert.Empty(Host.Errors);
+
+		s = Open(ball: 1);
+		Assert.True(s.ball.models[1].activeSelf);
+		Assert.False(s.ball.models[0].activeSelf);
 	}
 }
