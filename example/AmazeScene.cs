@@ -6,7 +6,8 @@ using static SceneKit;
 /// <summary>
 /// The Amaze scene ("Amaze"), loaded additively by the hub, and the level editor scene
 /// ("Amaze_LM"). The level prefabs Amaze_Level_1 to Amaze_Level_3 are registered as a build's
-/// Resources folder holds them; from level 3 on the game picks random levels 2 and 3.
+/// Resources folder holds them; from level 3 on the game picks random levels 2 and 3. The shop's
+/// third ball unlocks at level 3.
 /// </summary>
 public class AmazeScene
 {
@@ -20,8 +21,9 @@ public class AmazeScene
 	public Amaze_Shop shop;
 	public Amaze_SelectItem[] shopItems;
 	public Amaze_TBI skipLevel;
-	public UIButton btnPlayAfterWin;
+	public UIButton btnPlayAfterWin, btnOpenShop, btnCloseShop;
 	public Amaze_LM levelEditor;
+	public UIButton btnGenerate, btnSave;
 
 	/// <summary>Rows from the top; '#' is a wall, '.' floor, 'S' the start cell.</summary>
 	static readonly string[][] Levels = {
@@ -61,6 +63,7 @@ public class AmazeScene
 		settings.ballSettings = new[] {
 			BallSetting(false, new Color(1f, 0.8f, 0.2f), new Color(0.2f, 0.9f, 1f)),
 			BallSetting(true, new Color(1f, 0.4f, 0.7f)),
+			BallSetting(false, new Color(0.5f, 1f, 0.3f)),
 		};
 
 		s.levelController = Add<Amaze_LevelController>("LevelController", root);
@@ -95,6 +98,8 @@ public class AmazeScene
 		s.shop = Add<Amaze_Shop>("Shop", root);
 		s.shop.shopContainer = Obj("ShopContainer", root);
 		s.shop.shopScrollView = Add<UIScrollView>("ScrollView", s.shop.shopContainer.transform);
+		s.btnOpenShop = Button("BtnOpenShop", root, s.shop.BtnOpenShop);
+		s.btnCloseShop = Button("BtnClose", s.shop.shopContainer.transform, s.shop.CloseShop);
 		var balls = new Amaze_Shop_Info { name = "Balls", objectShop = Obj("Balls", s.shop.shopScrollView.transform) };
 		s.shopItems = new Amaze_SelectItem[settings.ballSettings.Length];
 		for (int i = 0; i < s.shopItems.Length; i++) {
@@ -102,10 +107,21 @@ public class AmazeScene
 			item.itemType = Amaze_SelectItem_Type.Balls;
 			item.itemIndex = i;
 			item.spriteBall = Add<UI2DSprite>("Ball", item.transform);
+			item.colorUnlocked = Color.white;
+			item.colorLocked = Color.gray;
 			item.selectedObj = Obj("Selected", item.transform);
 		}
+		s.shopItems[2].type = Amaze_SelectItem_LockType.LevelReached;
+		s.shopItems[2].unlockValue = 3;
 		balls.items = s.shopItems;
 		s.shop.shopsInfos = new[] { balls };
+	}
+
+	static UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
+	{
+		UIButton button = Add<UIButton>(name, parent);
+		EventDelegate.Add(button.onClick, onClick);
+		return button;
 	}
 
 	static GameObject LevelPrefab(string[] rows)
@@ -152,8 +168,8 @@ public class AmazeScene
 		Amaze_LM lm = s.levelEditor;
 		lm.switcherPrefab = switcherPrefab;
 		lm.gridSwitchers = Add<UIGrid>("Grid", root);
-		lm.btnGenerate = Obj("BtnGenerate", root);
-		lm.btnSave = Obj("BtnSave", root);
+		lm.btnGenerate = (s.btnGenerate = Button("BtnGenerate", root, lm.BtnGenerate)).gameObject;
+		lm.btnSave = (s.btnSave = Button("BtnSave", root, lm.BtnSave)).gameObject;
 		lm.sliderSizeX = Add<UISlider>("SliderSizeX", root);
 		lm.sliderSizeY = Add<UISlider>("SliderSizeY", root);
 		lm.sliderSizeX.onChange.Add(new EventDelegate(lm, "OnSliderValueChanged"));

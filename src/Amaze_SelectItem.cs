@@ -40,7 +40,7 @@ public class Amaze_SelectItem : MonoBehaviour
         // Items whose GameObject name contains "Off" ignore clicks.
         if (!gameObject.name.Contains("Off"))
         {
-            Amaze_Shop.Instance.SelectItem(itemType, itemIndex, false);
+            SelectThis();
         }
     }
 
@@ -73,7 +73,7 @@ public class Amaze_SelectItem : MonoBehaviour
                 break;
 
             case Amaze_SelectItem_LockType.LevelReached:            
-                break;
+                return Amaze.Amaze_MainController.Instance.currentLevel < unlockValue;
         }
 
 

@@ -104,7 +104,7 @@ public class AmazeTests
 	public void TheShopFreezesTheGameAndSelectsABall()
 	{
 		AmazeScene s = Open();
-		s.shop.BtnOpenShop();
+		Host.Click(s.btnOpenShop);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(s.ball.gameObject.activeSelf);
 
@@ -115,10 +115,33 @@ public class AmazeTests
 		Assert.False(s.shopItems[0].selectedObj.activeSelf);
 		Assert.True(s.ball.isRotateSprite);
 
-		s.shop.CloseShop();
+		Host.Click(s.btnCloseShop);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(s.ball.gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ALevelLockedBallIsRefusedBelowItsLevelAndChosenAtIt()
+	{
+		AmazeScene s = Open(2);
+		Host.Click(s.btnOpenShop);
+		Assert.Equal(s.shopItems[2].colorLocked, s.shopItems[2].spriteBall.color);
+		Host.Click(s.shopItems[2]);
+		Assert.Equal(0, s.main.ballSettings.curIndexSetting);
+		Assert.True(s.shopItems[0].selectedObj.activeSelf);
+
+		// Winning level 2 reaches level 3; the shop opened again shows the ball unlocked.
+		Host.Click(s.btnCloseShop);
+		AmazeScene.Swipe(100f, 0f);
+		AmazeScene.Swipe(0f, -100f);
+		AmazeScene.Swipe(-100f, 0f);
+		Host.Click(s.btnPlayAfterWin);
+		Host.Click(s.btnOpenShop);
+		Assert.Equal(s.shopItems[2].colorUnlocked, s.shopItems[2].spriteBall.color);
+		Host.Click(s.shopItems[2]);
+		Assert.Equal(2, s.main.ballSettings.curIndexSetting);
+		Assert.True(s.shopItems[2].selectedObj.activeSelf);
 	}
 
 	[Fact]
@@ -134,7 +157,7 @@ public class AmazeTests
 		lm.sliderSizeY.value = 0.1f;
 		Assert.Equal("(4x5)", lm.textSize.text);
 
-		lm.BtnGenerate();
+		Host.Click(AmazeScene.Current.btnGenerate);
 		Assert.True(lm.switchers[3, 4].gameObject.activeSelf);
 		Assert.False(lm.switchers[4, 4].gameObject.activeSelf);
 
@@ -144,7 +167,7 @@ public class AmazeTests
 		Host.MouseUp(0);
 		Host.MouseDown(Vector3.zero, 2);
 		lm.switchers[1, 2].SendMessage("OnPress");
-		lm.BtnSave();
+		Host.Click(AmazeScene.Current.btnSave);
 
 		Amaze_Level level = GameObject.Find("Amaze_Level_").GetComponent<Amaze_Level>();
 		Assert.Equal(20, level.cells.Length);
