@@ -171,6 +171,8 @@ public class HubScene
 		s.openBonus.active = true;
 		s.closeBonus = Add<OpenBonusPanel>("Btn_Close", panel);
 		s.closeBonus.bonusPanel = s.bonusPanel;
+		// Closing the panel shows the rate window while it is due, else a spaced interstitial.
+		EventDelegate.Add(s.closeBonus.onFinished, s.ggGame.ShowIntBanner);
 
 		Pet.DailyRewardsController dr = s.dailyRewards = Add<Pet.DailyRewardsController>("DailyRewards", panel);
 		var week = new[] {

@@ -1,17 +1,25 @@
 using Firebase.Analytics;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RateLanguageSoundTests
 {
-	/// <summary>The hub with the rate window opened the way the game opens it: an interstitial is due
-	/// and the rate dialog takes its place.</summary>
+	/// <summary>The player opens the bonus panel and taps its close button, which shows the rate
+	/// window while it is due, else an interstitial.</summary>
+	static void CloseBonusPanel(HubScene hub)
+	{
+		Host.Click(hub.openBonus);
+		Host.Click(hub.closeBonus);
+		Host.Step();
+	}
+
+	/// <summary>The hub with the rate window opened the way the game opens it.</summary>
 	static HubScene HubWithRateWindow()
 	{
 		HubScene hub = Scenes.StartHub();
-		hub.ggGame.ShowIntBanner();
-		Host.Step();
+		CloseBonusPanel(hub);
 		return hub;
 	}
 
@@ -37,12 +45,17 @@ public class RateLanguageSoundTests
 		Assert.True(window == null);
 		Assert.Contains("RateStar : 5()", FirebaseAnalytics.logged);
 
-		// Rated: never asked again, and the interstitial is shown instead.
+		// Rated: never asked again, and the interstitial is shown instead, spaced by AdMob.
 		Assert.False(RateDialog.Instance.dialogOpened);
 		Assert.True(RateDialog.Instance.isUserClickButtonRate);
-		hub.ggGame.ShowIntBanner();
-		Host.Step();
+		Assert.False(MobileAds.shown.ContainsKey("interstitial"));
+		CloseBonusPanel(hub);
+		CloseBonusPanel(hub);
 		Assert.True(hub.rateController.rateWindow == null);
+		Assert.Equal(1, MobileAds.shown["interstitial"]);
+		Host.Run(61f, 1f);
+		CloseBonusPanel(hub);
+		Assert.Equal(2, MobileAds.shown["interstitial"]);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -88,9 +101,9 @@ public class RateLanguageSoundTests
 		// Inside a mini-game it is never shown.
 		hub = Scenes.StartHub();
 		RateDialog.Instance.canShowInRuntime = false;
-		hub.ggGame.ShowIntBanner();
-		Host.Step();
+		CloseBonusPanel(hub);
 		Assert.True(hub.rateController.rateWindow == null);
+		Assert.Equal(1, MobileAds.shown["interstitial"]);
 		Assert.Empty(Host.Errors);
 	}
 
