@@ -20,6 +20,9 @@ public class HGScene
 	public HG_Glass glass, glass2;
 	public HG_TBI hint, reward_x3;
 	public UIButton btnNext, btnRetry;
+	public UIButton btnOpenShop, btnCloseShop;
+	/// <summary>The shop's tabs, each the button that opens its shop (GlassSkin, ColorDrop, ColorLine).</summary>
+	public UIButton[] btnShopTabs;
 	public GameObject backgroundBasic, backgroundNeon;
 	/// <summary>The drops physics has settled in a glass (with their glass) or let fall away.</summary>
 	public Dictionary<Transform, HG_Glass> settled = new Dictionary<Transform, HG_Glass>();
@@ -89,6 +92,9 @@ public class HGScene
 			ShopInfo("ColorDrop", s.shop.shopScrollView.transform),
 			ShopInfo("ColorLine", s.shop.shopScrollView.transform),
 		};
+		s.btnShopTabs = Array.ConvertAll(s.shop.shopsInfos, info => info.tab.GetComponent<UIButton>());
+		s.btnCloseShop = Button("BtnClose", s.shop.shopContainer.transform, "CloseShop", s.shop);
+		s.btnOpenShop = Button("BtnShop", ui, "BtnOpenShop", s.shop);
 	}
 
 	/// <summary>A level prefab: glass marks, the water spawn pointing down, a platform under each
@@ -149,20 +155,21 @@ public class HGScene
 		return item;
 	}
 
-	static UIButton Button(string name, Transform parent, string method)
+	static UIButton Button(string name, Transform parent, string method, MonoBehaviour target = null)
 	{
 		UIButton b = Add<UIButton>(name, parent);
-		EventDelegate.Add(b.onClick, new EventDelegate(Current.controller, method));
+		EventDelegate.Add(b.onClick, new EventDelegate(target ?? Current.controller, method));
 		return b;
 	}
 
-	/// <summary>A shop tab with two items: item 1 is the neon one.</summary>
+	/// <summary>A shop tab, a button that opens its shop, with two items: item 1 is the neon one.</summary>
 	static HG_Shop_Info ShopInfo(string name, Transform parent)
 	{
 		var info = new HG_Shop_Info { name = name, objectShop = Obj("Shop_" + name, parent) };
 		info.tab = Add<UI2DSprite>("Tab_" + name, parent).gameObject.AddComponent<Tab>();
 		info.tab.spriteOn = new Sprite { name = "tab_on" };
 		info.tab.spriteOff = new Sprite { name = "tab_off" };
+		EventDelegate.Add(info.tab.gameObject.AddComponent<UIButton>().onClick, new EventDelegate(Current.shop, "OpenShop_" + name));
 		info.items = new HG_SelectItem[2];
 		for (int i = 0; i < 2; i++) {
 			HG_SelectItem item = info.items[i] = Add<HG_SelectItem>("HG_" + name + "_" + i, info.objectShop.transform);

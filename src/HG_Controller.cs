@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Singleton that runs one round: it loads the level prefab HG_Level_&lt;currentLevel&gt;, puts the
-/// glasses and the water on the level's marks, ends the round once, and pays for a win.
+/// Singleton that runs one round: it loads the level prefab HG_Level_&lt;currentLevel&gt; (past the
+/// last one, the levels again from the first), puts the glasses and the water on the level's marks,
+/// ends the round once, and pays for a win.
 /// </summary>
 public class HG_Controller : MonoBehaviour
 {
@@ -66,7 +67,12 @@ public class HG_Controller : MonoBehaviour
 
         if (level != null)
             Destroy(level.gameObject);
-        level = Instantiate(ResourcesLoader.LoadGameObject("HG_Level_" + currentLevel), levelParent).GetComponent<HG_Level>();
+        // Past the last level that exists, the levels come again from the first; currentLevel
+        // goes on counting.
+        int countLevels = 0;
+        while (ResourcesLoader.LoadGameObject("HG_Level_" + (countLevels + 1)) != null)
+            countLevels++;
+        level = Instantiate(ResourcesLoader.LoadGameObject("HG_Level_" + ((currentLevel - 1) % countLevels + 1)), levelParent).GetComponent<HG_Level>();
 
         // The level's glasses only mark where the player's glasses stand.
         level.glass.gameObject.SetActive(false);

@@ -141,6 +141,34 @@ public class HGTests
 	}
 
 	[Fact]
+	public void NextPastTheLastLevelLoadsTheFirstAgainWhileTheLevelCountGoesOn()
+	{
+		HGScene s = Open(2);
+		HG_Controller c = s.controller;
+		DrawRamp();
+		Host.Run(0.6f);
+		Fill(s, s.glass, 0);
+		Fill(s, s.glass2, 3);
+
+		Host.Click(s.btnNext);
+		Host.Step();
+		Assert.Equal(3, c.currentLevel);
+		Assert.Equal("HG_Level_1(Clone)", c.level.name);
+		Assert.False(s.glass2.isGlassEnabled);
+		Assert.True(c.isStart);
+
+		DrawRamp();
+		for (int i = 0; i < 600 && c.isStart; i++) {
+			s.MoveDrops(1f / 60f);
+			Host.Step();
+		}
+		Assert.True(c.gameOverWindowWin.activeSelf);
+		Assert.Equal("Level  3  passed!", c.winLabel.text);
+		Assert.Equal(4, PlayerPrefs.GetInt("HG_Controller_CurrentLevel"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void AGlassOutOfTheBorderLosesTheRound()
 	{
 		HGScene s = Open();
@@ -177,11 +205,11 @@ public class HGTests
 		Assert.Equal(Color.yellow, s.draw.line.startColor);
 		Assert.False(shop.shopContainer.activeSelf);
 
-		shop.BtnOpenShop();
+		Host.Click(s.btnOpenShop);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(s.draw.isDrawEnabled);
 		Assert.True(shop.shopsInfos[0].objectShop.activeSelf);
-		shop.OpenShop_ColorDrop();
+		Host.Click(s.btnShopTabs[1]);
 		Assert.Equal(1, PlayerPrefs.GetInt("HG_Shop_LastShopIndex"));
 		Assert.True(shop.shopsInfos[1].objectShop.activeSelf);
 		Assert.False(shop.shopsInfos[0].objectShop.activeSelf);
@@ -204,11 +232,16 @@ public class HGTests
 		Assert.True(pulse.enabled);
 		Assert.Equal(neon[1], s.controller.tube.sprites[1].color);
 
+		Host.Click(s.btnShopTabs[2]);
+		Assert.True(shop.shopsInfos[2].objectShop.activeSelf);
 		Host.Click(shop.shopsInfos[2].items[0]);
 		Assert.Equal(Color.white, s.draw.line.endColor);
 		Assert.Equal(0, PlayerPrefs.GetInt("HG_Shop_ColorLine_CurrentItemNum"));
 
-		shop.CloseShop();
+		Host.Click(s.btnShopTabs[0]);
+		Assert.Equal(0, PlayerPrefs.GetInt("HG_Shop_LastShopIndex"));
+		Host.Click(s.btnCloseShop);
+		Assert.False(shop.shopContainer.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(s.draw.isDrawEnabled);
 		Assert.True(s.controller.isStart);
