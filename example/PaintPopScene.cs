@@ -21,7 +21,7 @@ public class PaintPopScene
 	public PaintPop_ColorsController colors;
 	public PaintPop_Shop shop;
 	public PaintPop_TBI secondChanceTBI;
-	public UIButton tapArea, btnNext, btnRetry, btnShop, btnNoThanks;
+	public UIButton tapArea, btnNext, btnRetry, btnShop, btnNoThanks, btnCloseShop;
 	public PaintPop_SelectItem[] slimesInShop = new PaintPop_SelectItem[3];
 
 	public static void Build()
@@ -89,7 +89,8 @@ public class PaintPopScene
 		for (int i = 0; i < 3; i++) particles.particles[i] = Add<ParticleSystem>("PaintSplash_" + i, particles.transform);
 
 		s.shop = Add<PaintPop_Shop>("PaintPop_Shop", root);
-		s.shop.shopContainer = Obj("ShopContainer", ui);
+		// Saved hidden (as the shop's Start leaves it), so the items check their lock only when shown.
+		s.shop.shopContainer = Obj("ShopContainer", ui, false);
 		s.shop.shopScrollView = Add<UIScrollView>("ScrollView", s.shop.shopContainer.transform);
 		Transform sv = s.shop.shopScrollView.transform;
 		var balls = new PaintPop_Shop_Info { name = "Balls", objectShop = Obj("ShopBalls", sv) };
@@ -97,13 +98,19 @@ public class PaintPopScene
 			PaintPop_SelectItem item = s.slimesInShop[i] = Add<PaintPop_SelectItem>("Item_" + i, balls.objectShop.transform);
 			item.itemType = PaintPop_SelectItem_Type.Ball;
 			item.itemIndex = i;
+			item.colorUnlocked = Color.white;
+			item.colorLocked = Color.gray;
 			item.spriteBall = Add<UI2DSprite>("Sprite", item.transform);
 			item.selectedObj = Obj("Selected", item.transform);
 			Button(item.gameObject, item, "SelectThis");
 		}
+		// The last slime is locked until level 2.
+		s.slimesInShop[2].type = PaintPop_SelectItem_LockType.LevelReached;
+		s.slimesInShop[2].unlockValue = 2;
 		balls.items = s.slimesInShop;
 		var custom = new PaintPop_Shop_Info { name = "Custom", objectShop = Obj("ShopCustom", sv), items = new PaintPop_SelectItem[0] };
 		s.shop.shopsInfos = new[] { balls, custom };
+		s.btnCloseShop = Button("BtnClose", s.shop.shopContainer.transform, s.shop, "CloseShop");
 		s.btnShop = Button("BtnShop", ui, s.shop, "BtnOpenShop");
 	}
 

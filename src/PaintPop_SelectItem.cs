@@ -48,7 +48,8 @@ public class PaintPop_SelectItem : MonoBehaviour {
             case PaintPop_SelectItem_LockType.None:
                 break;
             case PaintPop_SelectItem_LockType.LevelReached:
-                break;
+                if (PaintPop_Controller.Instance.currentLevel >= unlockValue) return false;
+                else return true;
         }
         return false;
     }

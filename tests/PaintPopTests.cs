@@ -175,13 +175,24 @@ public class PaintPopTests
 	}
 
 	[Fact]
-	public void TheShopSelectsASlimeAndRepaintsTheDisk()
+	public void TheShopSelectsASlimeAndRepaintsTheDiskButRefusesALockedSlimeBelowItsLevel()
 	{
 		PaintPopScene s = Open(1);
 		s.Shoot();
+		PaintPop_SelectItem locked = s.slimesInShop[2];
 
 		Host.Click(s.btnShop);
 		Assert.True(s.shop.shopContainer.activeSelf);
+		Assert.Equal(locked.colorLocked, locked.spriteBall.color);
+		Host.Click(locked);
+		Assert.True(s.shop.shopContainer.activeSelf);
+		Assert.Same(s.player.slimeMaterials[0], s.player.slimeSMR.sharedMaterial);
+		Assert.False(locked.selectedObj.activeSelf);
+		Host.Click(s.btnCloseShop);
+		Assert.False(s.shop.shopContainer.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+
+		Host.Click(s.btnShop);
 		Host.Click(s.slimesInShop[1]);
 
 		Assert.False(s.shop.shopContainer.activeSelf);
@@ -194,6 +205,15 @@ public class PaintPopTests
 
 		s.shop.FixSHopItems();
 		Assert.Equal("PaintPop_Ball_1", s.slimesInShop[1].name);
+
+		for (int i = 1; i < s.disk.maxIndex; i++) s.Shoot();
+		Host.Click(s.btnNext);
+		Host.Click(s.btnShop);
+		Assert.Equal(locked.colorUnlocked, locked.spriteBall.color);
+		Host.Click(locked);
+		Assert.False(s.shop.shopContainer.activeSelf);
+		Assert.Same(s.player.slimeMaterials[2], s.player.slimeSMR.sharedMaterial);
+		Assert.Equal(2, PlayerPrefs.GetInt("PaintPop_Shop_Balls_CurrentItemNum"));
 		Assert.Empty(Host.Errors);
 	}
 }
