@@ -24,10 +24,11 @@ public class TowerKnifeScene
 	public KnifeThrower thrower;
 	public SoundManager sound;
 	public TowerKnife_TBI secondChance;
-	public GameObject gameWindow, winWindow, gameOverWindow, secondChanceWindow, shieldEffect;
+	public GameObject gameWindow, settingsWindow, winWindow, gameOverWindow, secondChanceWindow, shieldEffect;
+	public UIButton pauseButton, resumeButton, restartButton;
 	public UILabel knifeCounter, rewardMoney;
 	public UISlider progress;
-	public GameObject goldPrefab, slowPrefab, shieldPrefab;
+	public GameObject goldPrefab, slowPrefab, shieldPrefab, reducePrefab;
 
 	public static void Build()
 	{
@@ -71,8 +72,10 @@ public class TowerKnifeScene
 		s.goldPrefab = s.gc.goldBonusPrefab = BonusPrefab("GoldBonus", TowerBonusType.Gold);
 		s.slowPrefab = BonusPrefab("SlowBonus", TowerBonusType.SlowTower);
 		s.shieldPrefab = BonusPrefab("ShieldBonus", TowerBonusType.Shield);
+		s.reducePrefab = BonusPrefab("ObstacleReduceBonus", TowerBonusType.ObstacleReduce);
 		s.gc.bonusesPrefabs.Add(s.slowPrefab);
 		s.gc.bonusesPrefabs.Add(s.shieldPrefab);
+		s.gc.bonusesPrefabs.Add(s.reducePrefab);
 	}
 
 	static void BuildWindows(TowerKnifeScene s, Transform root)
@@ -84,11 +87,15 @@ public class TowerKnifeScene
 		s.progress = gc.levelProgressSlider = Add<UISlider>("LevelProgress", s.gameWindow.transform);
 		gc.progressIndicator = Add<UI2DSprite>("ProgressIndicator", s.gameWindow.transform);
 		s.shieldEffect = gc.shieldEffect = Obj("ShieldEffect", root, false);
-		gc.settingsWindow = Obj("SettingsWindow", ui, false);
+		// Pause opens the settings window over the game; its resume button closes it again.
+		s.settingsWindow = gc.settingsWindow = Obj("SettingsWindow", ui, false);
+		s.pauseButton = Button("PauseButton", s.gameWindow.transform, gc.GamePause, () => s.settingsWindow.SetActive(true));
+		s.resumeButton = Button("ResumeButton", s.settingsWindow.transform, () => s.settingsWindow.SetActive(false), gc.GameUnPause);
 		s.winWindow = gc.winWindow = Obj("WinWindow", ui, false);
 		s.rewardMoney = gc.rewardMoney = Add<UILabel>("RewardMoney", s.winWindow.transform);
 		gc.rewardCrystal = Add<UILabel>("RewardCrystal", s.winWindow.transform);
 		s.gameOverWindow = gc.gameOverWindow = Obj("GameOverWindow", ui, false);
+		s.restartButton = Button("RestartButton", s.gameOverWindow.transform, gc.RestartCurrentLevel);
 
 		s.secondChanceWindow = gc.secondChanceWindow = Obj("SecondChanceWindow", ui, false);
 		s.secondChance = gc.towerKnifeTBI = Add<TowerKnife_TBI>("SecondChanceButton", s.secondChanceWindow.transform);
@@ -101,6 +108,14 @@ public class TowerKnifeScene
 		gc.tweenFill.duration = 5f;
 		gc.tweenFill.enabled = false;
 		gc.tweenFill.onFinished.Add(new EventDelegate(gc, "SecondChanceDeclined"));
+	}
+
+	/// <summary>A button that runs the calls in order when clicked.</summary>
+	static UIButton Button(string name, Transform parent, params EventDelegate.Callback[] onClick)
+	{
+		UIButton button = Add<UIButton>(name, parent);
+		foreach (EventDelegate.Callback call in onClick) EventDelegate.Add(button.onClick, call);
+		return button;
 	}
 
 	/// <summary>Levels 1-2 easy, 3-4 normal, hard from the 5th on.</summary>

@@ -121,6 +121,30 @@ public class TowerKnifeTests
 		Assert.True(s.secondChanceWindow.activeSelf);
 		Assert.Contains(s.sound.loose, s.sound.audioSource.played);
 		Assert.Null(s.Tap());
+
+		// Restart plays the same level again in a reloaded scene.
+		Host.Click(s.restartButton);
+		Host.Step();
+		Assert.NotSame(s, TowerKnifeScene.Current);
+		Assert.Equal(0, TowerKnifeScene.Current.gc.playingLvlIndex);
+		Assert.True(TowerKnifeScene.Current.gc.gameStarted);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ATapWhilePausedThrowsNothingAndAfterResumeItThrows()
+	{
+		TowerKnifeScene s = Open();
+		string knives = s.knifeCounter.text;
+
+		Host.Click(s.pauseButton);
+		Assert.True(s.settingsWindow.activeSelf);
+		Assert.Null(s.Tap());
+		Assert.Equal(knives, s.knifeCounter.text);
+
+		Host.Click(s.resumeButton);
+		Assert.False(s.settingsWindow.activeSelf);
+		Assert.NotNull(s.Tap());
 		Assert.Empty(Host.Errors);
 	}
 
@@ -140,6 +164,24 @@ public class TowerKnifeTests
 		Assert.Contains(s.sound.getMoney, s.sound.audioSource.played);
 		Host.Run(11f);
 		Assert.True(gold == null);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheObstacleReduceBonusTakesHalfTheKnivesStuckInEachRing()
+	{
+		TowerKnifeScene s = Open(4);
+		TowerPart ring = s.BottomRing;
+		ClearBonuses();
+		// Level 5 is hard: three knives in each ring; two hits make five in the bottom one.
+		ring.lifeCount = 10;
+		ThrowAt(s, Piece(ring));
+		GameObject reduce = Object.Instantiate(s.reducePrefab, ring.transform);
+		reduce.transform.position = ring.transform.position + Vector3.back * (ring.transform.localScale.x * 2f + 0.1f);
+
+		ThrowAt(s, Piece(ring));
+		Assert.Equal(3, ring.GetComponentsInChildren<BoxCollider>().Count(c => c.CompareTag("Knife")));
+		Assert.All(s.tower.towerProperties.towerParts.Where(r => r != ring), r => Assert.Equal(2, r.GetComponentsInChildren<BoxCollider>().Count(c => c.CompareTag("Knife"))));
 		Assert.Empty(Host.Errors);
 	}
 

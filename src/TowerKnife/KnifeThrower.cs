@@ -3,7 +3,8 @@ using UnityEngine;
 namespace TowerKnife
 {
     /// <summary>
-    /// Throws a knife from its own position on each tap while the round runs and knives remain.
+    /// Throws a knife from its own position on each tap while the round runs, knives remain and the
+    /// game is not paused.
     /// </summary>
     public class KnifeThrower : MonoBehaviour
     {
@@ -13,6 +14,7 @@ namespace TowerKnife
         public float bounceSpeed = 10f;
 
         private bool haveKnifes;
+        private bool paused;
 
         void Awake()
         {
@@ -24,6 +26,8 @@ namespace TowerKnife
             GameController.OnGameStart += OnGameStart;
             GameController.OnKnifesRanOut += OnKnifesRanOut;
             GameController.OnKnifesAdd += OnKnifesAdd;
+            GameController.OnGamePause += OnGamePause;
+            GameController.OnGameUnPause += OnGameUnPause;
         }
 
         void OnDisable()
@@ -31,11 +35,13 @@ namespace TowerKnife
             GameController.OnGameStart -= OnGameStart;
             GameController.OnKnifesRanOut -= OnKnifesRanOut;
             GameController.OnKnifesAdd -= OnKnifesAdd;
+            GameController.OnGamePause -= OnGamePause;
+            GameController.OnGameUnPause -= OnGameUnPause;
         }
 
         void Update()
         {
-            if (Input.GetMouseButtonDown(0) && haveKnifes && GameController.Instance.gameStarted)
+            if (Input.GetMouseButtonDown(0) && haveKnifes && !paused && GameController.Instance.gameStarted)
             {
                 ThrowKnife();
             }
@@ -61,6 +67,16 @@ namespace TowerKnife
         void OnKnifesAdd()
         {
             haveKnifes = true;
+        }
+
+        void OnGamePause()
+        {
+            paused = true;
+        }
+
+        void OnGameUnPause()
+        {
+            paused = false;
         }
     }
 }

@@ -29,6 +29,7 @@ namespace TowerKnife
             GameController.OnGameStart += BuildTower;
             GameController.OnSlowDownSpeed += SlowDown;
             GameController.OnSpeedNormalize += NormalizeSpeed;
+            GameController.OnReduceObstacles += ReduceObstacles;
         }
 
         void OnDisable()
@@ -36,6 +37,7 @@ namespace TowerKnife
             GameController.OnGameStart -= BuildTower;
             GameController.OnSlowDownSpeed -= SlowDown;
             GameController.OnSpeedNormalize -= NormalizeSpeed;
+            GameController.OnReduceObstacles -= ReduceObstacles;
         }
 
         /// <summary>
@@ -118,6 +120,14 @@ namespace TowerKnife
         void NormalizeSpeed()
         {
             SlowDown(0f);
+        }
+
+        void ReduceObstacles()
+        {
+            foreach (TowerPart part in towerProperties.towerParts)
+            {
+                part.ReduceObstaclesByHalf();
+            }
         }
     }
 

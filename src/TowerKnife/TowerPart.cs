@@ -192,7 +192,7 @@ namespace TowerKnife
 				for (int i = 0; i < removeCount; i++)
 				{
 					index = UnityEngine.Random.Range(0, obstacles.Count);
-					obstacles[index].GetComponent<Knife>().DestroyKnife();
+					Destroy(obstacles[index]);
 					obstacles.RemoveAt(index);
 				}
 			}
