@@ -128,9 +128,13 @@ public class SRTests
 	[Fact]
 	public void LandingOnTheTargetPaysByDistanceAndSavesTheNextLevel()
 	{
-		SRScene s = Open();
+		// Level 32: three roads that turn; the ball runs them all to the target.
+		SRScene s = Open(32);
+		Assert.True(Host.RunUntil(() => s.generator.howManyRoadsWasGenerated == 1, 5f, Dt));
+		Assert.InRange(Vector3.Angle(s.generator.parts[0].transform.forward, s.generator.parts[40].transform.forward), 20f, 40f);
 		Host.Click(s.tapToGo);
-		Assert.True(Host.RunUntil(s.BallInTarget, 30f, Dt));
+		Assert.True(Host.RunUntil(s.BallInTarget, 120f, Dt));
+		Assert.Equal(3, s.generator.howManyRoadsWasGenerated);
 		Assert.Equal(SR_Controller_State.S5_JumpInTarget, s.controller.state);
 
 		// The slide stopped with the centre 0.05 beside the ball: between the 30 and 80 thresholds.
@@ -144,7 +148,7 @@ public class SRTests
 		Assert.Equal(coins + 30, Coins());
 		Assert.Equal("Great!", s.LastReward().rewardLabel_streak.text);
 		Assert.Equal("+30", s.LastReward().rewardLabel_value.text);
-		Assert.Equal(2, PlayerPrefs.GetInt("SR_Controller_CurrentLevel"));
+		Assert.Equal(33, PlayerPrefs.GetInt("SR_Controller_CurrentLevel"));
 		Assert.Empty(Host.Errors);
 	}
 }

@@ -165,9 +165,9 @@ namespace UnityEngine
 		public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
 
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		public static Quaternion Inverse(Quaternion q) { float d = Dot(q, q); return new Quaternion(-q.x / d, -q.y / d, -q.z / d, q.w / d); }
 
-		Quaternion Normalized()
+		internal Quaternion Normalized()
 		{
 			float m = Mathf.Sqrt(Dot(this, this));
 			return m < Mathf.Epsilon ? identity : new Quaternion(x / m, y / m, z / m, w / m);
