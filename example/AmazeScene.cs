@@ -117,13 +117,6 @@ public class AmazeScene
 		s.shop.shopsInfos = new[] { balls };
 	}
 
-	static UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
-	{
-		UIButton button = Add<UIButton>(name, parent);
-		EventDelegate.Add(button.onClick, onClick);
-		return button;
-	}
-
 	static GameObject LevelPrefab(string[] rows)
 	{
 		GameObject prefab = Prefab("Amaze_Level");

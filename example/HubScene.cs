@@ -117,13 +117,6 @@ public class HubScene
 	/// <summary>Ads, timed items, lock items, crystals, daily rewards, roulette and achievements.</summary>
 	static void BuildRewards(HubScene s, Transform ui)
 	{
-		UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
-		{
-			UIButton button = Add<UIButton>(name, parent);
-			EventDelegate.Add(button.onClick, onClick);
-			return button;
-		}
-
 		RewardedVideoController rv = s.rewardedVideo;
 		Button("Yes", rv.rewardDialogUI.transform, () => rv.RewardDialogYes(true));
 		s.simpleLockYes = Button("Yes", rv.simpleLockDialogUI.transform, rv.SimpleLockDialogYes);

@@ -24,6 +24,14 @@ public static class SceneKit
 		return Add<UILabel>(name, Obj(name + "Box", parent).transform);
 	}
 
+	/// <summary>A button that runs the calls in order when clicked.</summary>
+	public static UIButton Button(string name, Transform parent, params EventDelegate.Callback[] onClick)
+	{
+		UIButton button = Add<UIButton>(name, parent);
+		foreach (EventDelegate.Callback call in onClick) EventDelegate.Add(button.onClick, call);
+		return button;
+	}
+
 	/// <summary>A prefab: held by the build, not in the scene, no callbacks until instantiated.</summary>
 	public static GameObject Prefab(string name, Transform parent = null)
 	{

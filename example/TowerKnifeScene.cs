@@ -110,14 +110,6 @@ public class TowerKnifeScene
 		gc.tweenFill.onFinished.Add(new EventDelegate(gc, "SecondChanceDeclined"));
 	}
 
-	/// <summary>A button that runs the calls in order when clicked.</summary>
-	static UIButton Button(string name, Transform parent, params EventDelegate.Callback[] onClick)
-	{
-		UIButton button = Add<UIButton>(name, parent);
-		foreach (EventDelegate.Callback call in onClick) EventDelegate.Add(button.onClick, call);
-		return button;
-	}
-
 	/// <summary>Levels 1-2 easy, 3-4 normal, hard from the 5th on.</summary>
 	static void BuildLevels(GameController gc)
 	{
