@@ -89,10 +89,11 @@ namespace TowerKnife
         }
 
         /// <summary>
-        /// Knives register here so a skin change reaches them. Entries are never removed.
+        /// Knives register here so a skin change reaches them. Destroyed ones are dropped on each add.
         /// </summary>
         public void AddKnive(Knife _knife)
         {
+            knives.RemoveAll(k => k == null);
             knives.Add(_knife);
         }
 
@@ -100,7 +101,7 @@ namespace TowerKnife
         {
             foreach (Knife item in knives)
             {
-                // Destroyed knives stay in the list and compare equal to null.
+                // Knives destroyed since the last add are still listed and compare equal to null.
                 if (item != null)
                 {
                     item.SetKnife(playerKnife);

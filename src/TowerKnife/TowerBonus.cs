@@ -52,7 +52,7 @@ namespace TowerKnife
 			destroyEffect.gameObject.SetActive(true);
 			yield return new WaitForSeconds(destroyEffect.duration);
 			hitEffect.gameObject.SetActive(false);
-			destroyEffect.gameObject.SetActive(false);
+			Destroy(destroyEffect.gameObject);
 			Destroy(gameObject);
 		}
 	}
