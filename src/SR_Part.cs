@@ -94,4 +94,9 @@ public class SR_Part : MonoBehaviour {
             SR_RoadGenerator.Instance.DestroyPart(this);
         }
     }
+
+    // The road generator edits mf.mesh, which makes this part its own copy; it goes with the part.
+    private void OnDestroy() {
+        Destroy(mf.mesh);
+    }
 }

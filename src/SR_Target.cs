@@ -35,6 +35,8 @@ public class SR_Target : MonoBehaviour {
     }
 
     private void OnTriggerEnter(Collider coll) {
+        // Trigger callbacks still reach a disabled behaviour.
+        if (!enabled) return;
         tweenPos.enabled = false;
         blot.gameObject.SetActive(true);
         blot.GetComponent<Blot>().ChangeColor(SR_Ball.Instance.GetColor());
