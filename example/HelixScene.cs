@@ -157,7 +157,7 @@ public class HelixScene
 	static ColorSetting Palette(Color ball, Color tower, Color part)
 	{
 		return new ColorSetting {
-			ballColor = ball, towerColor = tower, basicPartColor = part, deathMaterial = Mat("DeathPalette", Color.red),
+			ballColor = ball, towerColor = tower, basicPartColor = part, deathMaterial = Mat("DeathPalette", new Color(0.6f, 0f, 0.2f)),
 			backgroudGradientColorTop = part, backgroudGradientColorBottom = tower
 		};
 	}

@@ -112,9 +112,10 @@ public class ColorsSettings : MonoBehaviour
         cylinderTowerMaterial.color = currentColorSettings.towerColor;
         cylinderTowerMaterial_Original.color = currentColorSettings.towerColor;
         BlockGenerator.Instance.typePart_Properties[1].material.color = currentColorSettings.basicPartColor;
-        // Assigns the deadly material itself instead of a colour, so the palette's material
-        // replaces the shared one in the table.
-        BlockGenerator.Instance.typePart_Properties[2].material = currentColorSettings.deathMaterial;
+        BlockGenerator.Instance.typePart_Properties[1].material_original.color = currentColorSettings.basicPartColor;
+        // The palette's deadly material becomes the stored original, so Basic copies it into the
+        // shared one and the palette's own asset is only read.
+        BlockGenerator.Instance.typePart_Properties[2].material_original = currentColorSettings.deathMaterial;
         backgroundGradientUI.gradientTop = currentColorSettings.backgroudGradientColorTop;
         backgroundGradientUI.gradientBottom = currentColorSettings.backgroudGradientColorBottom;
 

@@ -36,8 +36,8 @@ public class HelixBlock : MonoBehaviour
         }
 
         isThrow = true;
-        // Reparented to the rotating object so the thrown parts leave the tower hierarchy.
-        transform.SetParent(HelixGame.Instance.rotateObject);
+        // Detached so the thrown parts leave the rotating tower hierarchy.
+        transform.SetParent(null);
 
         for (int i = 0; i < partsInBlock.Count; i++)
         {

@@ -365,7 +365,11 @@ public class HelixGame : MonoBehaviour
         // iterated.
         yield return new WaitForEndOfFrame();
 
-        GenerateBlock();
+        // Rechecked, as two rings thrown in one frame both schedule a ring.
+        if (howManyBlockWasCreated < maxBlockInTower)
+        {
+            GenerateBlock();
+        }
     }
 
 
@@ -492,6 +496,8 @@ public class HelixGame : MonoBehaviour
             {
                 CustomCurrencyData.Instance.AddCustomCurrency(1, true);
             }
+
+            ShowFireworks();
         }
         else
         {
@@ -505,8 +511,6 @@ public class HelixGame : MonoBehaviour
                 OpenSecondChanceWindow();
             }
         }
-
-        ShowFireworks();
     }
 
     private void LevelUp()

@@ -66,6 +66,39 @@ public class HelixTests
 	}
 
 	[Fact]
+	public void AThrownRingLeavesTheTurningTower()
+	{
+		HelixScene s = Open();
+		HelixGame g = s.game;
+		HelixBlock first = g.blocks[0];
+		Assert.True(s.PlayUntil(() => first.isThrow));
+		Quaternion tower = g.rotateObject.rotation, thrown = first.transform.rotation;
+
+		for (int i = 0; i < 5; i++) {
+			Host.MouseMove(new Vector3(300f + i * 20f, 800f));
+			Host.SetTouches(new Touch { position = new Vector2(300f + i * 20f, 800f), phase = TouchPhase.Moved });
+			s.Frame();
+		}
+		Host.SetTouches();
+		Assert.NotEqual(tower, g.rotateObject.rotation);
+		Assert.Equal(thrown, first.transform.rotation);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ThePaletteColoursTheRingsAndKeepsItsDeadlyMaterial()
+	{
+		HelixScene s = Open();
+		ColorSetting palette = ColorsSettings.Instance.colorSettings[0];
+		TypePart_Properties[] parts = s.blockGenerator.typePart_Properties;
+
+		Assert.Equal(palette.basicPartColor, parts[1].material.color);
+		Assert.Equal(new Color(0.6f, 0f, 0.2f), palette.deathMaterial.color);
+		Assert.Equal(palette.deathMaterial.color, parts[2].material.color);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void LandingOnADeadlyPartLoses()
 	{
 		HelixScene s = Open(30);
