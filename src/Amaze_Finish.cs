@@ -118,7 +118,8 @@ public class Amaze_Shop : MonoBehaviour
 			Amaze_MainController.Instance.ball.soundMove.Pause();
         }
         else {
-			Amaze_MainController.Instance.isStart = true;
+			// A won level stays over until the next one starts.
+			Amaze_MainController.Instance.isStart = !Amaze_MainController.Instance.gameOverWindowWin.activeSelf;
 
 			Amaze_MainController.Instance.ball.gameObject.SetActive (true);
 		}

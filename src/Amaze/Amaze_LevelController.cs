@@ -90,7 +90,7 @@ namespace Amaze
 
             if (level != null)
             {
-                Destroy(level);
+                Destroy(level.gameObject);
             }
 
             // Past minLevelRandom, a random level is kept in PlayerPrefs, so reopening shows the
@@ -274,6 +274,10 @@ namespace Amaze
         void GenerateGameSprite()
         {          
             // One squareSize block per cell. Point filtering keeps the cell edges sharp.
+            if (gameSprite != null)
+            {
+                Destroy(gameSprite);
+            }
             gameSprite = new Texture2D(level.sizeX * squareSize, level.sizeY * squareSize);
             gameSprite.filterMode = FilterMode.Point;
             gameSprite.wrapMode = TextureWrapMode.Clamp;
