@@ -115,7 +115,7 @@ public class PaintPopScene
 	}
 
 	/// <summary>The place of a disk: two rings of 12 wall parts (hidden until the level generator
-	/// shows them), each ring turning on its own rigidbody.</summary>
+	/// shows them), each ring turning on a child of its own rigidbody.</summary>
 	static GameObject EmptyDiskPrefab()
 	{
 		GameObject go = Prefab("PaintPop_EmptyDisk");
@@ -128,13 +128,13 @@ public class PaintPopScene
 			wall.rb = wall.wallParent.gameObject.AddComponent<Rigidbody>();
 			wall.rb.isKinematic = true;
 			wall.wallRotation = wall.wallParent.gameObject.AddComponent<PaintPop_WallRotation>();
-			wall.wallRotation.rotateObject = wall.wallParent;
+			Transform ring = wall.wallRotation.rotateObject = Obj("Ring", wall.wallParent).transform;
 			wall.wallRotation.rotateAxis = Vector3.forward;
-			wall.justMesh = Obj("JustMesh", wall.wallParent);
+			wall.justMesh = Obj("JustMesh", ring);
 			wall.wallParts = new GameObject[12];
 			for (int i = 0; i < 12; i++) {
 				float angle = 90f + 30f * i;
-				GameObject part = wall.wallParts[i] = Obj("WallPart_" + i, wall.wallParent, false);
+				GameObject part = wall.wallParts[i] = Obj("WallPart_" + i, ring, false);
 				part.layer = WallLayer;
 				part.transform.localPosition = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0f);
 				part.transform.localRotation = Quaternion.Euler(0f, 0f, angle - 90f);

@@ -101,7 +101,7 @@ public class PaintPop_Controller : MonoBehaviour {
     }
 
     /// <summary>
-    /// Rainbow shots report OK even after the game state changed; those are dropped.
+    /// A shot that reports OK after the game state changed is dropped.
     /// </summary>
     public void OnRaycast_Ok() {
         if (state != PaintPop_Controller_State.S1_Game) {

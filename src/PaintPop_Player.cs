@@ -142,9 +142,7 @@ public class PaintPop_Player : MonoBehaviour {
         yield return new WaitForSeconds(raycastDelay);
 
         if (pp_controller.state != PaintPop_Controller_State.S1_Game) {
-            // This only waits one frame and does not stop, so Rainbow mode still reports OK after
-            // the game state changes.
-            yield return null;
+            yield break;
         }
 
         if (pp_controller.mode != _mode) {
@@ -213,9 +211,8 @@ public class PaintPop_Player : MonoBehaviour {
         do {
             curBS += Time.deltaTime * 200f;
             slimeSMR.SetBlendShapeWeight(2, curBS);
-            // The peak is hardcoded at 30 and ignores blendShape2_max.
             yield return null;
-        } while (curBS <= 30f);
+        } while (curBS <= blendShape2_max);
 
 
         do {

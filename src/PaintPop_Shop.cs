@@ -50,7 +50,6 @@ public class PaintPop_Shop : MonoBehaviour {
 
     //MENU BTNS
     public void BtnOpenShop() {
-        ShopSetActive(true);
         // Reopens the tab that was last viewed.
         OpenShop(PlayerPrefs.GetInt("PaintPop_Shop_LastShopIndex", 0));
     }

@@ -26,7 +26,7 @@ public class PaintPop_WallRotation : MonoBehaviour {
     public System.Collections.Generic.List<PaintPop_LevelController_RotSet> curProgram = new System.Collections.Generic.List<PaintPop_LevelController_RotSet>();
 
     private void Awake() {
-        startRotation = transform.rotation;
+        startRotation = rotateObject.rotation;
     }
 
     #region Program
@@ -39,7 +39,7 @@ public class PaintPop_WallRotation : MonoBehaviour {
     /// Restores the rotation captured in Awake and restarts the program from its first step.
     /// </summary>
     public void FullResetRotation() {
-        transform.rotation = startRotation;
+        rotateObject.rotation = startRotation;
         ResetProgram();
     }
 

@@ -105,9 +105,11 @@ public class PaintPopTests
 	}
 
 	[Fact]
-	public void AWallHitLosesPausesTheWallsAndOffersASecondChance()
+	public void AWallHitLosesPausesTheWallsAndOffersASecondChanceAndARetryTurnsTheWallsBack()
 	{
 		PaintPopScene s = Open(1);
+		Transform ring = s.levelController.emptydisks[0].walls[0].wallRotation.rotateObject;
+		Host.Run(1f);
 		WallAllAround(s);
 
 		Tap(s);
@@ -117,10 +119,12 @@ public class PaintPopTests
 		Assert.True(s.controller.gameOverWindowLose.activeSelf);
 		Assert.True(s.controller.secondChanceWindow.activeSelf);
 		Assert.False(s.levelController.emptydisks[0].walls[0].wallRotation.isRotate);
+		Assert.True(Vector3.Angle(Vector3.up, ring.up) > 1f);
 
 		Host.Click(s.btnRetry);
 		Assert.Equal(PaintPop_Controller_State.S1_Game, s.controller.state);
 		Assert.False(s.controller.gameOverWindowLose.activeSelf);
+		Assert.True(Vector3.Angle(Vector3.up, ring.up) < 0.01f);
 		Assert.Empty(Host.Errors);
 	}
 
