@@ -28,8 +28,8 @@ public class SlimeRoad_CameraMoveController : MonoBehaviour
         ballPosAndOffset = _ballPos + offset;
         startIndex = GetStartIndex(ballPosAndOffset);
 
-        // Past the last point this returns the world origin.
-        if (startIndex == cameraPositions.Count - 1) return Vector3.zero;
+        // Past the last point, or with a single point, the camera stays at the last point.
+        if (startIndex == cameraPositions.Count - 1) return cameraPositions[startIndex];
 
         startVector = cameraPositions[startIndex];
         endVector = cameraPositions[startIndex + 1];

@@ -96,10 +96,10 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
                 if (i == 0) {
                     roadPathVectors[i] = Vector3.forward;
                 } else if (i < roadPathVectors.Length - 7) {
-                    if (i % nextChangedVec == 0) {
+                    if (i == nextChangedVec) {
                         vec.x = UnityEngine.Random.Range(-0.016f, 0.016f);
                         vec.y = UnityEngine.Random.Range(-0.014f, 0.014f);
-                        nextChangedVec = UnityEngine.Random.Range(15, 20);
+                        nextChangedVec += UnityEngine.Random.Range(15, 20);
                     }
                     roadPathVectors[i] = roadPathVectors[i - 1] + vec;
                     // Clamping before normalizing keeps the turn small, at most about 0.08 of the

@@ -187,9 +187,22 @@ public class SlimeRoadTests
 		SlimeRoad_Reward reward = c.rewardsParent.GetComponentInChildren<SlimeRoad_Reward>();
 		SlimeRoad_Target_Reward paid = System.Array.Find(SlimeRoad_Target.Instance.rewardInfos, r => r.textScore == reward.rewardLabel_streak.text);
 		Assert.Equal("+" + paid.money, reward.rewardLabel_value.text);
-		Assert.Equal(coins0 + 9 + paid.money, Coins);
+		Assert.Equal(coins0 + 12 + paid.money, Coins);
 		Assert.True(c.fireworksParticles[0].isPlaying);
 		Assert.Equal(1f, c.progressBar.GetComponent<TweenFill>().to);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void JumpingIntoTheTargetTheCameraStaysAtTheRoadsLastCameraPoint()
+	{
+		SlimeRoadScene s = Started();
+		Assert.True(s.PlayUntil(() => Is(SlimeRoad_Controller_State.S6_End)));
+		Host.Run(1f);
+		// Past the last point the camera holds there, near the ball, and does not head for the origin.
+		Vector3 last = SlimeRoad_CameraMoveController.Instance.cameraPositions[SlimeRoad_CameraMoveController.Instance.cameraPositions.Count - 1];
+		Assert.Equal(last, s.ball.ballCameraTargetPosition.position);
+		Assert.True(s.ball.ballCamera.transform.position.z > s.ball.transform.position.z - 2f);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -218,7 +231,8 @@ public class SlimeRoadTests
 		Host.Click(s.tapToGo);
 		Assert.True(s.PlayUntil(() => Is(SlimeRoad_Controller_State.S6_End)));
 		Assert.True(c.gameOverWindowWin.activeSelf);
-		Assert.Equal(3, c.currentScore);
+		// The 3 rings before the loss are kept and one more is taken on the way to the target.
+		Assert.Equal(4, c.currentScore);
 		Assert.Empty(Host.Errors);
 	}
 
