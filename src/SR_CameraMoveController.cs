@@ -23,7 +23,8 @@ public class SR_CameraMoveController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Interpolates between the points by z; past the last point this returns the world origin.
+    /// Interpolates between the points by z; past the last point, or with a single point, this
+    /// returns the last point.
     /// </summary>
     public Vector3 GetCameraPosition(Vector3 _ballPos) {
         Vector3 pos = _ballPos + offset;
@@ -34,7 +35,7 @@ public class SR_CameraMoveController : MonoBehaviour {
                 break;
             }
         }
-        if (startIndex == cameraPositions.Count - 1) return Vector3.zero;
+        if (startIndex == cameraPositions.Count - 1) return cameraPositions[startIndex];
 
         Vector3 startVector = cameraPositions[startIndex];
         Vector3 endVector = cameraPositions[startIndex + 1];
