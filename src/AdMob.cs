@@ -233,8 +233,6 @@ public class AdMob : MonoBehaviour {
             bannerView.Destroy();
         }
 
-        bannerView = new BannerView(id, AdSize.Banner, AdPosition.Bottom);
-
         if(GetDeviceDefaultOrientation() == 0){
             bannerView = new BannerView(id, AdSize.Banner, AdPosition.Bottom);
         }
@@ -332,7 +330,8 @@ public class AdMob : MonoBehaviour {
 
     public void ShowInterstitialBanner(){
         if(useInterstitialBanner && intBannerCanShow && !useVideoAdsIsteadOfInterstitial){
-            if(interstitial.IsLoaded()){
+            // Null while the first scene loads: sceneLoaded comes before Start creates the ads.
+            if(interstitial != null && interstitial.IsLoaded()){
                 // Clearing the flag before showing makes further calls wait for the timer in
                 // Update.
                 intBannerCanShow = false;
@@ -373,7 +372,7 @@ public class AdMob : MonoBehaviour {
     }
 
     public void ShowNormalBanner(){
-        if(useNormalBanner){
+        if(useNormalBanner && bannerView != null){
             bannerView.Show();
 
             normalBannerShowed = true;
@@ -409,8 +408,7 @@ public class AdMob : MonoBehaviour {
 
     /// <summary>
     /// Removes every handler from OnRewardedVideoShown_Clear, so one-shot listeners attached for a
-    /// video that failed are not paid out by a later one. On success they are invoked but stay
-    /// subscribed.
+    /// video, shown or failed, are not paid out by a later one.
     /// </summary>
     static void Clear_OnRewardedVideoShown_Clear(){
         System.Delegate[] delegates = GetDelegates();
@@ -444,6 +442,8 @@ public class AdMob : MonoBehaviour {
         
             if(OnRewardedVideoShown_Clear != null)
                 OnRewardedVideoShown_Clear();
+
+            Clear_OnRewardedVideoShown_Clear();
         }
         else{
             if(OnRewardedVideoNotShown != null)
@@ -632,6 +632,9 @@ public class AdMob : MonoBehaviour {
         // will leak because you are repeatedly creating AndroidJavaObject objects without
         // ever allowing the garbage collector to dispose of them by delete'ing their C tuple.
         // To avoid this, we cache the object after the first use and re-use it.
+        // The Java interop exists only on an Android device; elsewhere the banner is sized for portrait.
+        if (Application.platform != RuntimePlatform.Android)
+            return PORTRAIT;
         if (mWindowManager == null || mConfig == null)
         {
             using (AndroidJavaObject activityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"))

@@ -18,20 +18,20 @@ public class BallControll : MonoBehaviour
     }
 
 
-    void Update()
+    void FixedUpdate()
     {
-        ballPosHor = Input.GetAxis("Horizontal");
-        ballPosVer = Input.GetAxis("Vertical");
+        ballPosHor += Input.GetAxis("Horizontal");
+        ballPosVer += Input.GetAxis("Vertical");
 
-        // Dividing by Time.deltaTime makes the force larger as frames get shorter, so push
-        // strength depends on frame rate.
+        // Once a physics step, where Time.deltaTime is the fixed step, so each step pushes by
+        // spBall whatever the frame rate.
         balRig.AddForce((transform.right * ballPosHor + transform.forward * ballPosVer)*spBall/Time.deltaTime);
+        ballPosHor = ballPosVer = 0f;
 
     }
 
     /// <summary>
-    /// These values are replaced by the axes on the next Update, so a button press lasts at most
-    /// one frame.
+    /// Each press adds one step's push on top of the axes; the next FixedUpdate spends it.
     /// </summary>
     public void MovR()
     {

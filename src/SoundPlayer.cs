@@ -16,6 +16,7 @@ public class SoundPlayer : MonoBehaviour {
 	AudioClip delayedLoopClip;
 	AudioClip delayedClip; 
 	bool canStop = false;
+	bool muted;
 
 	Dictionary<string, AudioClip> sounds = new Dictionary<string, AudioClip>();
 	SortedList<string, GameObject> loopObjectsList = new SortedList<string, GameObject>();
@@ -76,6 +77,7 @@ public class SoundPlayer : MonoBehaviour {
 		newObject.name = "OneShotObject_" + postfix;
 
 		audioSrc.volume = volume;
+		audioSrc.mute = muted;
 		audioSrc.PlayOneShot(clip);
 		// The temporary object is destroyed one second after the clip ends.
 		Destroy (newObject, clip.length + 1f);
@@ -121,6 +123,7 @@ public class SoundPlayer : MonoBehaviour {
 
 		audioSrc.clip = sounds [clip.name];
 		audioSrc.loop = true;
+		audioSrc.mute = muted;
 		audioSrc.Play ();
 
 		// A postfix already in the list makes Add throw, so each named loop must be stopped first.
@@ -152,8 +155,13 @@ public class SoundPlayer : MonoBehaviour {
 
 	public void MuteSounds(bool flag)
 	{
+		// Kept for the one-shot and named loop sources made later; the running loops follow now.
+		muted = flag;
 		foreach (AudioSource source in sources) {
 			source.mute = flag;
+		}
+		foreach (GameObject loopObj in loopObjectsList.Values) {
+			loopObj.GetComponent<AudioSource> ().mute = flag;
 		}
 	}
 

@@ -27,6 +27,34 @@ public class HubTests
 	}
 
 	[Fact]
+	public void TheBallIsPushedAlikeAtAnyFrameRateAndByItsButtons()
+	{
+		Scenes.StartHub();
+		Rigidbody Ball(out BallControll control)
+		{
+			control = SceneKit.Add<BallControll>("BallControll");
+			return (control.ballCont = SceneKit.Add<Rigidbody>("Ball").gameObject).GetComponent<Rigidbody>();
+		}
+
+		// Held right for a second at 30 and at 120 frames a second.
+		Host.SetAxis("Horizontal", 1f);
+		Rigidbody ball = Ball(out _);
+		Host.Run(1f, 1f / 30f);
+		float slow = ball.velocity.x;
+		ball = Ball(out _);
+		Host.Run(1f, 1f / 120f);
+		Assert.InRange(ball.velocity.x, slow - 1f, slow + 1f);
+
+		// A move button gives one step's push.
+		Host.SetAxis("Horizontal", 0f);
+		ball = Ball(out BallControll buttons);
+		Host.Click(SceneKit.Button("Right", null, buttons.MovR));
+		Host.Run(0.1f);
+		Assert.Equal(1f, ball.velocity.x, 3);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void TheLoaderShowsTheLoadsProgressThenTheHubReplacesIt()
 	{
 		Host.Reset();

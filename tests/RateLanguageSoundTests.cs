@@ -177,6 +177,16 @@ public class RateLanguageSoundTests
 		Assert.False(player.loopSoundSource.isPlaying);
 		player.PlaySound(AudioClip.Create("Unknown", 1f));
 		Assert.Equal(0, player.transform.childCount);
+
+		// Muted: the sources made later are muted too, and a named loop follows the unmuting.
+		player.MuteSounds(true);
+		player.PlaySound(click);
+		player.PlayLoopSound(music, 0f, "Bg");
+		AudioSource bg = player.transform.Find("LoopSoundObject_Bg").GetComponent<AudioSource>();
+		Assert.True(player.transform.Find("OneShotObject_Click").GetComponent<AudioSource>().mute);
+		Assert.True(bg.mute && bg.isPlaying);
+		player.MuteSounds(false);
+		Assert.False(bg.mute);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Firebase.Analytics;
 using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RewardsTests
@@ -33,6 +34,23 @@ public class RewardsTests
 	}
 
 	[Fact]
+	public void AdsListedForTheFirstSceneWaitForStart()
+	{
+		MobileAds.fill = true;
+		MobileAds.shown.Clear();
+		Host.Reset();
+		Host.RegisterScene(Scenes.Hub, () => {
+			HubScene.Build();
+			HubScene.Current.adMob.scenesToShowIntBanner = HubScene.Current.adMob.scenesToShowNormalBanner = new[] { 0 };
+		});
+		SceneManager.LoadScene(Scenes.Hub);
+		Host.Step();
+		Assert.Empty(Host.Errors);
+		HubScene.Current.adMob.ShowInterstitialBanner();
+		Assert.Equal(1, MobileAds.shown["interstitial"]);
+	}
+
+	[Fact]
 	public void RewardedVideoIsBroadcastOrReportedNotShown()
 	{
 		HubScene hub = Scenes.StartHub();
@@ -44,17 +62,21 @@ public class RewardsTests
 		hub.adMob.ShowVideoBanner();
 		WatchVideo();
 		Assert.Equal(new[] { "shown", "clear" }, calls);
+		// The one-shot listener is paid once: the next video only broadcasts.
+		hub.adMob.ShowVideoBanner();
+		WatchVideo();
+		Assert.Equal(new[] { "shown", "clear", "shown" }, calls);
 
 		// A failed load reports it and drops the one-shot listeners; nothing is shown after it.
 		MobileAds.fill = false;
 		hub.adMob.CreateAndLoadRewardedAd();
 		WatchVideo();
-		Assert.Equal(new[] { "shown", "clear", "not shown" }, calls);
+		Assert.Equal(new[] { "shown", "clear", "shown", "not shown" }, calls);
 		Assert.Empty(AdMob.GetDelegates());
 		hub.adMob.ShowVideoBanner();
 		WatchVideo();
-		Assert.Equal(3, calls.Count);
-		Assert.Equal(1, MobileAds.shown["rewarded"]);
+		Assert.Equal(4, calls.Count);
+		Assert.Equal(2, MobileAds.shown["rewarded"]);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -118,6 +140,16 @@ public class RewardsTests
 		Host.Click(hub.openBonus);
 		Host.Step();
 		Assert.Equal("Crystals collected: 60", hub.crystalsCollected.labelUI.text);
+
+		// A hidden label shows the amount again once shown; one with no scale tween starts too.
+		hub.crystalsLabel.gameObject.SetActive(false);
+		hub.crystals.AddCustomCurrency(5);
+		hub.crystalsLabel.gameObject.SetActive(true);
+		Assert.Equal("15", hub.crystalsLabel.text);
+		UILabel plain = SceneKit.Add<UILabel>("PlainCrystalsLabel");
+		plain.gameObject.AddComponent<Pet.CustomCurrencyLabelUpdater>();
+		Host.Step();
+		Assert.Equal("15", plain.text);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -12,10 +12,12 @@ namespace Pet
 
 		void OnEnable()
 		{
-			// Subscribed only while enabled, so changes made while the label is hidden are missed
-			// until Start reads currentValue.
+			// Subscribed only while enabled, so the amount is read again on enabling (Start reads it
+			// the first time).
 			CustomCurrencyData.OnCustomCurrencyChange += UpdateCurrencyLabel;
 			CustomCurrencyData.OnCustomCurrencyChange += PlayEffect;
+			if (ccd && currencyLabel)
+				UpdateCurrencyLabel (ccd.currentValue);
 		}
 
 		void OnDisable()
@@ -37,7 +39,8 @@ namespace Pet
             {
 				scaleTween = GetComponentInChildren<TweenScale>();
 				// An auto-found tween starts disabled so that it plays only on a currency change.
-				scaleTween.enabled = false;
+				if (scaleTween)
+					scaleTween.enabled = false;
 			}
 
 			if (ccd && currencyLabel)

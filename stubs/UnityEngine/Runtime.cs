@@ -70,11 +70,15 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; }
 	}
 
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+
 	public enum SystemLanguage { English, Russian, German, French, Spanish, Italian, Portuguese, Chinese, Japanese, Korean, Turkish, Ukrainian, Unknown }
 
 	public static class Application
 	{
 		public static bool isPlaying { get { return true; } }
+		/// <summary>Android, whose Java calls AndroidJavaObject answers.</summary>
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		/// <summary>The device's language; the host sets it.</summary>
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string identifier { get { return "com.example.game"; } }
