@@ -628,13 +628,13 @@ public class AdMob : MonoBehaviour {
 
     public int GetDeviceDefaultOrientation()
     {
+        // The Java interop exists only on an Android device; elsewhere the banner is sized for portrait.
+        if (Application.platform != RuntimePlatform.Android)
+            return PORTRAIT;
         // if you call GetDeviceDefaultOrientation() continually in a loop, you
         // will leak because you are repeatedly creating AndroidJavaObject objects without
         // ever allowing the garbage collector to dispose of them by delete'ing their C tuple.
         // To avoid this, we cache the object after the first use and re-use it.
-        // The Java interop exists only on an Android device; elsewhere the banner is sized for portrait.
-        if (Application.platform != RuntimePlatform.Android)
-            return PORTRAIT;
         if (mWindowManager == null || mConfig == null)
         {
             using (AndroidJavaObject activityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"))
