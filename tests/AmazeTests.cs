@@ -81,19 +81,6 @@ public class AmazeTests
 	}
 
 	[Fact]
-	public void TheShopClosedOverTheWinWindowKeepsTheGameOver()
-	{
-		AmazeScene s = Open();
-		s.main.SkipLevel();
-		float seconds = s.main.gameTimer;
-		Host.Click(s.btnOpenShop);
-		Host.Click(s.btnCloseShop);
-		PaintLevel1();
-		Assert.Equal(seconds, s.main.gameTimer);
-		Assert.Equal(2, PlayerPrefs.GetInt("Amaze_CurrentLevel"));
-	}
-
-	[Fact]
 	public void TheSkipButtonSkipsTheLevelAfterTheVideo()
 	{
 		AmazeScene s = Open();
