@@ -162,7 +162,7 @@ namespace TowerKnife
 				var spawnPos = RandomCircle(center, transform.localScale.x * 2f + 0.5f);
 				Quaternion rotation = Quaternion.FromToRotation(Vector3.forward, center - spawnPos);
 
-				tmpObstacle = (GameObject)Instantiate(knifePrefab, spawnPos, rotation);
+				tmpObstacle = Instantiate(knifePrefab, spawnPos, rotation);
 				// Parented so the knives turn with the part.
 				tmpObstacle.transform.parent = transform;
 				// Registered so ReduceObstaclesByHalf can find it; knives added another way must
@@ -212,7 +212,7 @@ namespace TowerKnife
 
 			Quaternion rotation = Quaternion.FromToRotation(Vector3.forward, center - spawnPos);
 
-			tmpObstacle = (GameObject)Instantiate(bonusPrefab, spawnPos, rotation);
+			tmpObstacle = Instantiate(bonusPrefab, spawnPos, rotation);
 			tmpObstacle.transform.parent = transform;
 		}
 
