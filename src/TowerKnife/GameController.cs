@@ -157,12 +157,12 @@ namespace TowerKnife
         /// <summary>
         /// locations and colorsForLocation are parallel arrays and need the same length.
         /// </summary>
-        private void SetLocation(int num)
+        private void SetLocation(int locationIndex)
         {
-            locations[num].SetActive(true);
-            Camera.main.backgroundColor = colorsForLocation[num];
+            locations[locationIndex].SetActive(true);
+            Camera.main.backgroundColor = colorsForLocation[locationIndex];
             RenderSettings.fog = true;
-            RenderSettings.fogColor = colorsForLocation[num];
+            RenderSettings.fogColor = colorsForLocation[locationIndex];
             RenderSettings.fogMode = FogMode.Linear;
             RenderSettings.fogStartDistance = 65;
             RenderSettings.fogEndDistance = 120;
