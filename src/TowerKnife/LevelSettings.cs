@@ -103,7 +103,7 @@ namespace TowerKnife
             {
                 // Direction value 0 means random: values 51 to 99 give -1 (49 of 100), others 1;
                 // any other value is returned as its integer.
-                if ((int)startRotateDirection == 0)
+                if (startRotateDirection == TowerPartRotateDirection.Random)
                 {
                     return Random.Range(0, 100) > 50 ? -1 : 1;
                 }
