@@ -44,10 +44,10 @@ namespace TowerKnife
         {
             get
             {
-                int indexValue = Random.Range(0, 100);
+                int roll = Random.Range(0, 100);
                 for (int i = 0; i < boostersChances.Length; i++)
                 {
-                    if(indexValue >= boostersChances[i].min && indexValue < boostersChances[i].max)
+                    if(roll >= boostersChances[i].min && roll < boostersChances[i].max)
                     {
                         // A later matching band overwrites an earlier one, so overlapping bands
                         // resolve to the highest index.
