@@ -137,7 +137,7 @@ public class HG_WaterController : MonoBehaviour
         }
     }
 
-    bool tempBool;
+    bool hasNearDrop;
 
     /// <summary>
     /// Returns true only if every check point has some drop within sqrt(checkFillSqrMagn). An empty
@@ -148,18 +148,18 @@ public class HG_WaterController : MonoBehaviour
     {
         for (int i = 0; i < vecs.Length; i++)
         { 
-            tempBool = false;
+            hasNearDrop = false;
 
             for (int j = 0; j < drops.Length; j++)
             {
                 if ((vecs[i] - drops[j].position).sqrMagnitude <= checkFillSqrMagn)
                 {
-                    tempBool = true;
+                    hasNearDrop = true;
                     break;
                 }
             }
 
-            if (!tempBool)
+            if (!hasNearDrop)
                 return false;
         }
 
