@@ -150,13 +150,13 @@ public class HG_HintsDrawer : MonoBehaviour
 
     public void Add2DCollider(Vector2 v1, Vector2 v2)
     {
-        GameObject tempObject = Instantiate(prefab);
-        tempObject.transform.SetParent(curCurve.transform);
-        tempObject.transform.position = v1 + (v2 - v1) * 0.5f;
-        tempObject.transform.localScale = new Vector3(0.2f, 0.08f, 1f);
+        GameObject segment = Instantiate(prefab);
+        segment.transform.SetParent(curCurve.transform);
+        segment.transform.position = v1 + (v2 - v1) * 0.5f;
+        segment.transform.localScale = new Vector3(0.2f, 0.08f, 1f);
 
         tempFloat = Vector2.Angle(v1 - v2, Vector2.right);
         // Vector2.Angle is unsigned, so the sign comes from which endpoint is higher.
-        tempObject.transform.Rotate(Vector3.forward, v1.y > v2.y ? tempFloat : -tempFloat);
+        segment.transform.Rotate(Vector3.forward, v1.y > v2.y ? tempFloat : -tempFloat);
     }
 }
