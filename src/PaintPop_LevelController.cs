@@ -7,8 +7,8 @@ public class PaintPop_LevelController : MonoBehaviour {
     public GameObject emptyDiskPrefab;
 
 
-    private int tempInt;
-    private int tempIntOld;
+    private int wallPreset;
+    private int previousWallPreset;
 
     private PaintPop_Controller pp_controller;
 
@@ -138,17 +138,17 @@ public class PaintPop_LevelController : MonoBehaviour {
     /// </summary>
     public void GenerateWall(PaintPop_LevelController_WallSettings _wall, int countParts, int maxWidth) {
         _wall.wp_active = new bool[_wall.wallParts.Length];
-        int num;
+        int start;
         int width;
         bool success;
         for (int i = 0; i < countParts; i++) {
             width = Random.Range(1, maxWidth );
-            // Exclusive upper bound: num + width stays at or below Length - 1, so the last part is
+            // Exclusive upper bound: start + width stays at or below Length - 1, so the last part is
             // never the end of a run.
-            num = Random.Range(0, _wall.wallParts.Length - width );
+            start = Random.Range(0, _wall.wallParts.Length - width );
             //Check
             success = true;
-            for (int j = num; j < num + width; j++) {
+            for (int j = start; j < start + width; j++) {
                 if (_wall.wp_active[j]) {
                     success = false;
                     break;
@@ -156,7 +156,7 @@ public class PaintPop_LevelController : MonoBehaviour {
             }
             //Apply
             if (success) {
-                for (int j = num; j < num + width; j++) {
+                for (int j = start; j < start + width; j++) {
                     _wall.wp_active[j] = true;
                     _wall.wallParts[j].SetActive(true);
                 }
@@ -185,10 +185,10 @@ public class PaintPop_LevelController : MonoBehaviour {
             chanceValues[i].minValue = (i == 0) ? 0 : chanceValues[i - 1].maxValue;
             chanceValues[i].maxValue = chanceValues[i].minValue + chance[i];
         }
-        float randInt = Random.Range(0, chanceValues[chance.Length - 1].maxValue);
+        float roll = Random.Range(0, chanceValues[chance.Length - 1].maxValue);
 
         for (int i = 0; i < chance.Length; i++) {
-            if (randInt >= chanceValues[i].minValue && randInt < chanceValues[i].maxValue) {
+            if (roll >= chanceValues[i].minValue && roll < chanceValues[i].maxValue) {
                 return i;
             }
         }
@@ -218,11 +218,11 @@ public class PaintPop_LevelController : MonoBehaviour {
                 // differs from the previous wall's. This loops forever if the band can only yield
                 // a single value.
                 do {
-                    tempInt = GetRotationPresetIndex(_level);
-                } while (j != 0 && tempInt == tempIntOld);
-                tempIntOld = tempInt;
+                    wallPreset = GetRotationPresetIndex(_level);
+                } while (j != 0 && wallPreset == previousWallPreset);
+                previousWallPreset = wallPreset;
 
-                InitRotation(emptydisks[i].walls[j].wallRotation, tempInt);
+                InitRotation(emptydisks[i].walls[j].wallRotation, wallPreset);
             }
         }
 
@@ -230,21 +230,21 @@ public class PaintPop_LevelController : MonoBehaviour {
         wallsRotation = emptydisks[0].GetAllWallsRotation();
     }
 
-    private void InitRotation(PaintPop_WallRotation _wallRotation, int num) {
+    private void InitRotation(PaintPop_WallRotation _wallRotation, int presetIndex) {
         _wallRotation.isRotate = true;
         _wallRotation.curProgram = new System.Collections.Generic.List<PaintPop_LevelController_RotSet>();
         // The modulo lets preset indices beyond the array wrap around.
-        for (int i = 0; i < presets[num % presets.Length].program.Count; i++) {
+        for (int i = 0; i < presets[presetIndex % presets.Length].program.Count; i++) {
             PaintPop_LevelController_RotSet r = new PaintPop_LevelController_RotSet();
-            r.speed = presets[num % presets.Length].program[i].speed;
-            r.time = presets[num % presets.Length].program[i].time;
+            r.speed = presets[presetIndex % presets.Length].program[i].speed;
+            r.time = presets[presetIndex % presets.Length].program[i].time;
 
             _wallRotation.curProgram.Add(r);
         }
 
         // The speed multiplier steps up every 15 preset indices, from 0.6 to a maximum of 1.1 at
-        // index 120 or above. For example, num 45 gives 3/8*0.5+0.6 = 0.7875.
-        float multiplySpeed = Mathf.Min(num / 15, 8) / 8f * 0.5f + 0.6f;
+        // index 120 or above. For example, presetIndex 45 gives 3/8*0.5+0.6 = 0.7875.
+        float multiplySpeed = Mathf.Min(presetIndex / 15, 8) / 8f * 0.5f + 0.6f;
         for (int i = 0; i < _wallRotation.curProgram.Count; i++) {
             // Copies were made above, so scaling here leaves the shared presets unchanged.
             _wallRotation.curProgram[i].speed *= multiplySpeed;
