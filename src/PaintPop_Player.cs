@@ -34,7 +34,7 @@ public class PaintPop_Player : MonoBehaviour {
     PaintPop_Controller pp_controller;
     PaintPop_LevelController pp_levelController;
     PaintPop_ColorsController pp_colorsController;
-    private float tempfloat;
+    private float phase;
 
     [Header("Slime SMR")]
     public SkinnedMeshRenderer slimeSMR;
@@ -166,8 +166,8 @@ public class PaintPop_Player : MonoBehaviour {
         return false;
     }
 
-    public void SetSlimeMaterial(int num, bool isReInitColorController = true) {
-        curSlimeMaterialIndex = num;
+    public void SetSlimeMaterial(int index, bool isReInitColorController = true) {
+        curSlimeMaterialIndex = index;
         slimeSMR.material = slimeMaterials[curSlimeMaterialIndex];
         if (isReInitColorController) {
             PaintPop_ColorsController.Instance.Init(pp_controller.currentLevel - 1, true);
@@ -193,11 +193,11 @@ public class PaintPop_Player : MonoBehaviour {
     private void UpdateBlendShapes() {
         // Triangle wave from 0 to 100 and back once every 2 s. The random offsets keep the two
         // shapes out of phase.
-        tempfloat = ((random0 + Time.time) * 50f) % 100f;
-        slimeSMR.SetBlendShapeWeight(0, Mathf.Abs(tempfloat - 50f) * 2f);
+        phase = ((random0 + Time.time) * 50f) % 100f;
+        slimeSMR.SetBlendShapeWeight(0, Mathf.Abs(phase - 50f) * 2f);
 
-        tempfloat = ((random1 + Time.time) * 50f) % 100f;
-        slimeSMR.SetBlendShapeWeight(1, Mathf.Abs(tempfloat - 50f) * 2f);
+        phase = ((random1 + Time.time) * 50f) % 100f;
+        slimeSMR.SetBlendShapeWeight(1, Mathf.Abs(phase - 50f) * 2f);
     }
 
     public IEnumerator BlandShapes_Shoot_Cor() {
