@@ -47,7 +47,7 @@ namespace Amaze
 
 			switchers = new Amaze_LM_Switcher[20, 20];
 
-			int i2 = 0;
+			int poolIndex = 0;
 
 			for (int y = 0; y < 20; y++)
 			{
@@ -55,9 +55,9 @@ namespace Amaze
 				{
 					// The pool is filled row by row, so allSwitchers[i] is the cell at x = i % 20,
 					// y = i / 20.
-					switchers [x, y] = allSwitchers [i2];
+					switchers [x, y] = allSwitchers [poolIndex];
 
-					i2++;
+					poolIndex++;
 				}
 			}
 
