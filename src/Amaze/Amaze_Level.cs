@@ -51,15 +51,15 @@ namespace Amaze
                 }
             }
 
-            Amaze_CellState[,] _new = new Amaze_CellState[sizeY, sizeX];
+            Amaze_CellState[,] _transposed = new Amaze_CellState[sizeY, sizeX];
 
             for (int i = 0; i < sizeY; i++)
             {
                 for (int j = 0; j < sizeX; j++)
                 {
-                    // Here _new is indexed [y, x]. Once the sizes are swapped, Save reads it as
+                    // Here _transposed is indexed [y, x]. Once the sizes are swapped, Save reads it as
                     // [newX, newY], which transposes the grid.
-                    _new[i, j] = tempCells[j, i];
+                    _transposed[i, j] = tempCells[j, i];
                 }
             }
 
@@ -71,7 +71,7 @@ namespace Amaze
             sizeX = sizeY;
             sizeY = tempInt;
 
-            tempCells = _new;
+            tempCells = _transposed;
 
             Save();
             isTransposed = true;
@@ -107,16 +107,16 @@ namespace Amaze
             startY = _startYNew;
               
 
-            Amaze_CellState[,] _tempTemp = new Amaze_CellState[sizeX, sizeY];
+            Amaze_CellState[,] _rotated = new Amaze_CellState[sizeX, sizeY];
             for (int i = 0; i < sizeY; i++)
             {
                 for (int j = 0; j < sizeX; j++)
                 {
-                    _tempTemp[j, i] = tempCells[i, sizeX - 1 - j];
+                    _rotated[j, i] = tempCells[i, sizeX - 1 - j];
                 }
             }
             
-            tempCells = _tempTemp;
+            tempCells = _rotated;
 
             Save();
             isRotated = true;
