@@ -61,7 +61,7 @@ public class Amaze_Shop : MonoBehaviour
 		}
 	}
 
-	public void SelectItem(Amaze_SelectItem_Type type, int index, bool isStartItit)
+	public void SelectItem(Amaze_SelectItem_Type type, int index, bool isStartInit)
 	{
 		// The setter saves the choice to PlayerPrefs and moves the selection highlight.
 		shopsInfos [(int)type].currentItemNum = index;
@@ -72,7 +72,7 @@ public class Amaze_Shop : MonoBehaviour
 
 			// During Init only the settings index is stored; the ball and level colours are left
 			// alone.
-			if (!isStartItit) 
+			if (!isStartInit) 
 			{
 				Amaze_MainController.Instance.ball.UpdateBallSetting ();
                 Amaze_MainController.Instance.levelController.UpdateColors(false);
