@@ -185,8 +185,7 @@ namespace Amaze
         {
             ballSprite.sprite = mc.ballSettings.GetCurrent_Sprite();
             isRotateSprite = mc.ballSettings.GetCurrent_IsRotate();
-            Color _brightColor = mc.ballSettings.GetCurrent_BrightColor();
-            particleMove_Main.startColor = _brightColor;
+            particleMove_Main.startColor = mc.ballSettings.GetCurrent_BrightColor();
             // A previous setting may have left the model rotated. Resetting here keeps a
             // non-rotating sprite upright.
             model.transform.localRotation = Quaternion.identity;
