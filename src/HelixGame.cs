@@ -203,7 +203,7 @@ public class HelixGame : MonoBehaviour
     /// </summary>
     private int CalculateMaxBlockInTower(int _level)
     {
-        float tempCount = (float)basicCountBlocks;
+        float tempCount = basicCountBlocks;
         tempCount += Mathf.Min(_level, 50) * 0.5f;
         tempCount += Mathf.Max(Mathf.Min(_level - 50, 50), 0) * 0.25f;
         tempCount += Mathf.Max(Mathf.Min(_level - 100, 100), 0) * 0.1f;
@@ -393,7 +393,7 @@ public class HelixGame : MonoBehaviour
             return;
         }
 
-        mousePosX = (float)Input.mousePosition.x / (float)Screen.width;
+        mousePosX = Input.mousePosition.x / Screen.width;
 
         // Zero marks no previous sample; a touch exactly at the left screen edge is also treated
         // as a fresh start.
