@@ -19,7 +19,7 @@ public class BlockGenerator : MonoBehaviour
 
     public int restUnitFill;
     public int anglePerUnit;
-    int tempInt;
+    int nextTypeIndex;
 
     TypePart[] typeParts = { TypePart.Empty, TypePart.Basic, TypePart.Death };
 
@@ -67,8 +67,8 @@ public class BlockGenerator : MonoBehaviour
         // maxAngleUnit 0 could stall it.
         while (restUnitFill > 0)
         {
-            tempInt = GetRandomIndex(chance, partsList[partsList.Count - 1].typePartIndex);
-            AddPart(tempInt, posInfo);
+            nextTypeIndex = GetRandomIndex(chance, partsList[partsList.Count - 1].typePartIndex);
+            AddPart(nextTypeIndex, posInfo);
         }
 
         GameObject gm = Instantiate(blockPrefab);
@@ -167,11 +167,11 @@ public class BlockGenerator : MonoBehaviour
             }
         }
 
-        float tempFloat = Random.Range(0, chanceValues[chance.Length - 1].maxValue);
+        float roll = Random.Range(0, chanceValues[chance.Length - 1].maxValue);
 
         for (int i = 0; i < chance.Length; i++)
         {
-            if (tempFloat >= chanceValues[i].minValue && tempFloat < chanceValues[i].maxValue)
+            if (roll >= chanceValues[i].minValue && roll < chanceValues[i].maxValue)
             {
                 return i;
             }

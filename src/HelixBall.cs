@@ -45,7 +45,7 @@ public class HelixBall : MonoBehaviour
 
     HelixGame helixGame;
 
-    float tempFloat;
+    float redProgress;
 
     [Header("Hit Vibrate")]
     public bool isNeedVibrateOnHit;
@@ -266,9 +266,9 @@ public class HelixBall : MonoBehaviour
             else
             {
                 // Fraction of the way from start to end red: start 2, end 6, distance 4 gives 0.5.
-                tempFloat = ((flyDistance - flyDistanceStartRed) / (flyDistanceEndRed - flyDistanceStartRed));
-                ChangeColor(grad.Evaluate(tempFloat));
-                _main_particleFly.startSizeMultiplier = Mathf.Lerp(pf_startSize, pf_endSize, tempFloat);
+                redProgress = ((flyDistance - flyDistanceStartRed) / (flyDistanceEndRed - flyDistanceStartRed));
+                ChangeColor(grad.Evaluate(redProgress));
+                _main_particleFly.startSizeMultiplier = Mathf.Lerp(pf_startSize, pf_endSize, redProgress);
             }
         }
         else

@@ -108,7 +108,7 @@ public class HelixGame : MonoBehaviour
     public HelixBlock loseBlock;
 
     public float[] chance;
-    private float tempFloat;
+    private float rotateDelta;
 
     private PositionInfo posInfo;
 
@@ -399,10 +399,10 @@ public class HelixGame : MonoBehaviour
         // as a fresh start.
         if (oldPosX != 0)
         {
-            tempFloat = (mousePosX - oldPosX) * rotateSpeed * Time.deltaTime;
+            rotateDelta = (mousePosX - oldPosX) * rotateSpeed * Time.deltaTime;
             // Clamping per frame caps rotation speed regardless of swipe speed.
-            tempFloat = Mathf.Clamp(tempFloat, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);
-            rotateObject.Rotate(Vector3.up, tempFloat);
+            rotateDelta = Mathf.Clamp(rotateDelta, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);
+            rotateObject.Rotate(Vector3.up, rotateDelta);
         }
 
         oldPosX = mousePosX;
