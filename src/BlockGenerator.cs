@@ -71,39 +71,39 @@ public class BlockGenerator : MonoBehaviour
             AddPart(nextTypeIndex, posInfo);
         }
 
-        GameObject gm = Instantiate(blockPrefab);
-        HelixBlock helixBlock = gm.GetComponent<HelixBlock>();
+        GameObject blockObj = Instantiate(blockPrefab);
+        HelixBlock helixBlock = blockObj.GetComponent<HelixBlock>();
 
         for (int i=0; i<partsList.Count; i++)
         {
             if (typePart_Properties[partsList[i].typePartIndex].typePart != TypePart.Empty)
             {
-                GameObject tempObj = MeshGenerator.Instance.GenerateMesh(partsList[i]);
-                tempObj.transform.SetParent(gm.transform);
-                tempObj.transform.localPosition = Vector3.zero;
-                tempObj.GetComponent<HelixPart>().parentBlock = helixBlock;
-                helixBlock.partsInBlock.Add(tempObj.GetComponent<HelixPart>());
+                GameObject partObj = MeshGenerator.Instance.GenerateMesh(partsList[i]);
+                partObj.transform.SetParent(blockObj.transform);
+                partObj.transform.localPosition = Vector3.zero;
+                partObj.GetComponent<HelixPart>().parentBlock = helixBlock;
+                helixBlock.partsInBlock.Add(partObj.GetComponent<HelixPart>());
 
                 if (partsList[i].isRotate)
                 {
-                    tempObj.GetComponent<HelixPart>().ActivateRotation();
+                    partObj.GetComponent<HelixPart>().ActivateRotation();
                 }
             }
         }
 
         if (posInfo != PositionInfo.Center)
         {
-            gm.transform.Rotate(Vector3.up, Random.Range(0f, 360f));
+            blockObj.transform.Rotate(Vector3.up, Random.Range(0f, 360f));
         }
         else
         {
             // A fixed turn lines up the moving section for centre blocks instead of a random one.
-            gm.transform.Rotate(Vector3.up, 150);
+            blockObj.transform.Rotate(Vector3.up, 150);
         }
 
         helixBlock.isLast = (posInfo == PositionInfo.Last);
 
-        return gm;
+        return blockObj;
     }
 
     bool IsNeedMovePart()

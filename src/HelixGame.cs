@@ -311,31 +311,31 @@ public class HelixGame : MonoBehaviour
             posInfo = PositionInfo.Center;
         }
 
-        GameObject tempObj = BlockGenerator.Instance.GenerateBlock(chance, posInfo);
+        GameObject blockObj = BlockGenerator.Instance.GenerateBlock(chance, posInfo);
 
-        tempObj.transform.SetParent(cylinder);
+        blockObj.transform.SetParent(cylinder);
         // Rings are stacked downward, one spacing apart, in creation order.
-        tempObj.transform.position = (cylinder.transform.position) + new Vector3(0, distanceBetweenBlocks * -howManyBlockWasCreated, 0);
-        blocks.Add(tempObj.GetComponent<HelixBlock>());
+        blockObj.transform.position = (cylinder.transform.position) + new Vector3(0, distanceBetweenBlocks * -howManyBlockWasCreated, 0);
+        blocks.Add(blockObj.GetComponent<HelixBlock>());
 
 
         // Index counted from the end: with 30 rings and 5 from the end, the crystal goes on ring
         // 25.
         if (isNeedCrystalInThisLevel && !isWasCrystalSpawn && howManyBlockWasCreated == maxBlockInTower - numberFromTheEnd_BlockWithCrystal)
         {
-            SpawnPrefabOnBlock(crystalPrefab, tempObj.GetComponent<HelixBlock>());
+            SpawnPrefabOnBlock(crystalPrefab, blockObj.GetComponent<HelixBlock>());
             isWasCrystalSpawn = true;
         }
 
         if (!isWasBonusImmortalSpawn && howManyBlockWasCreated == maxBlockInTower - numberFromTheEnd_BlockWithImmortalBonus)
         {
-            SpawnPrefabOnBlock(bonusImmortalPrefab, tempObj.GetComponent<HelixBlock>());
+            SpawnPrefabOnBlock(bonusImmortalPrefab, blockObj.GetComponent<HelixBlock>());
             isWasBonusImmortalSpawn = true;
         }
 
 
         GameObject tempCylinderObj = Instantiate(cylinderPrefab, cylinder);
-        tempCylinderObj.transform.position = tempObj.transform.position;
+        tempCylinderObj.transform.position = blockObj.transform.position;
         tempCylinderObj.GetComponentInChildren<MeshRenderer>().material = ColorsSettings.Instance.cylinderTowerMaterial;
         cylinders.Add(tempCylinderObj);
 

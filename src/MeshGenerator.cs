@@ -27,8 +27,8 @@ public class MeshGenerator : MonoBehaviour
     /// </summary>
     public GameObject GenerateMesh(Part _part)
     {
-        GameObject tempObj = Instantiate(partPrefab);
-        HelixPart helixPart = tempObj.GetComponent<HelixPart>();
+        GameObject partObj = Instantiate(partPrefab);
+        HelixPart helixPart = partObj.GetComponent<HelixPart>();
         TypePart_Properties properties = BlockGenerator.Instance.typePart_Properties[_part.typePartIndex];
         float anglePerUnit = BlockGenerator.Instance.anglePerUnit;
         float startAngle = (_part.angleOffsetUnit - _part.angleUnit) * anglePerUnit;
@@ -62,14 +62,14 @@ public class MeshGenerator : MonoBehaviour
         mesh.vertices = vertices.ToArray();
         mesh.triangles = triangles.ToArray();
         mesh.RecalculateNormals();
-        tempObj.GetComponent<MeshFilter>().mesh = mesh;
+        partObj.GetComponent<MeshFilter>().mesh = mesh;
         helixPart.mc.sharedMesh = mesh;
 
         helixPart.mr.sharedMaterial = properties.material;
         helixPart.isDeath = _part.typePart == TypePart.Death;
         helixPart.pointForCrystal.localPosition = Direction(startAngle + _part.angleUnit * anglePerUnit * 0.5f) * (innerRadius + outerRadius) * 0.5f + halfHeight;
 
-        return tempObj;
+        return partObj;
     }
 
     private Vector3 Direction(float _angle)
