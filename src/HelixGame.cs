@@ -734,19 +734,19 @@ public class HelixGame : MonoBehaviour
         // Breaks up to four upper rings, 0.16 s apart, always leaving at least one ring.
         for (int i = 0; i < 4 && i < blocks.Count - 1; i++)
         {
-            StartCoroutine(DestroyPart_Cor(blocks[i], i * 0.16f));
+            StartCoroutine(ThrowBlock_Cor(blocks[i], i * 0.16f));
         }
     }
 
 
-    private IEnumerator DestroyPart_Cor(HelixBlock _part, float _time)
+    private IEnumerator ThrowBlock_Cor(HelixBlock _block, float _time)
     {
         yield return new WaitForSeconds(_time);
 
         // The ring may already be destroyed by the time the delay ends.
-        if(_part != null)
+        if(_block != null)
         {
-            _part.ThrowBlock(true);
+            _block.ThrowBlock(true);
         }
     }
 
