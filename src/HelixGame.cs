@@ -108,7 +108,7 @@ public class HelixGame : MonoBehaviour
     public HelixBlock loseBlock;
 
     public float[] chance;
-    private float tempFloat;
+    private float rotateDelta;
 
     private PositionInfo posInfo;
 
@@ -203,7 +203,7 @@ public class HelixGame : MonoBehaviour
     /// </summary>
     private int CalculateMaxBlockInTower(int _level)
     {
-        float tempCount = (float)basicCountBlocks;
+        float tempCount = basicCountBlocks;
         tempCount += Mathf.Min(_level, 50) * 0.5f;
         tempCount += Mathf.Max(Mathf.Min(_level - 50, 50), 0) * 0.25f;
         tempCount += Mathf.Max(Mathf.Min(_level - 100, 100), 0) * 0.1f;
@@ -311,31 +311,31 @@ public class HelixGame : MonoBehaviour
             posInfo = PositionInfo.Center;
         }
 
-        GameObject tempObj = BlockGenerator.Instance.GenerateBlock(chance, posInfo);
+        GameObject blockObj = BlockGenerator.Instance.GenerateBlock(chance, posInfo);
 
-        tempObj.transform.SetParent(cylinder);
+        blockObj.transform.SetParent(cylinder);
         // Rings are stacked downward, one spacing apart, in creation order.
-        tempObj.transform.position = (cylinder.transform.position) + new Vector3(0, distanceBetweenBlocks * -howManyBlockWasCreated, 0);
-        blocks.Add(tempObj.GetComponent<HelixBlock>());
+        blockObj.transform.position = (cylinder.transform.position) + new Vector3(0, distanceBetweenBlocks * -howManyBlockWasCreated, 0);
+        blocks.Add(blockObj.GetComponent<HelixBlock>());
 
 
         // Index counted from the end: with 30 rings and 5 from the end, the crystal goes on ring
         // 25.
         if (isNeedCrystalInThisLevel && !isWasCrystalSpawn && howManyBlockWasCreated == maxBlockInTower - numberFromTheEnd_BlockWithCrystal)
         {
-            SpawnPrefabOnBlock(crystalPrefab, tempObj.GetComponent<HelixBlock>());
+            SpawnPrefabOnBlock(crystalPrefab, blockObj.GetComponent<HelixBlock>());
             isWasCrystalSpawn = true;
         }
 
         if (!isWasBonusImmortalSpawn && howManyBlockWasCreated == maxBlockInTower - numberFromTheEnd_BlockWithImmortalBonus)
         {
-            SpawnPrefabOnBlock(bonusImmortalPrefab, tempObj.GetComponent<HelixBlock>());
+            SpawnPrefabOnBlock(bonusImmortalPrefab, blockObj.GetComponent<HelixBlock>());
             isWasBonusImmortalSpawn = true;
         }
 
 
         GameObject tempCylinderObj = Instantiate(cylinderPrefab, cylinder);
-        tempCylinderObj.transform.position = tempObj.transform.position;
+        tempCylinderObj.transform.position = blockObj.transform.position;
         tempCylinderObj.GetComponentInChildren<MeshRenderer>().material = ColorsSettings.Instance.cylinderTowerMaterial;
         cylinders.Add(tempCylinderObj);
 
@@ -393,16 +393,16 @@ public class HelixGame : MonoBehaviour
             return;
         }
 
-        mousePosX = (float)Input.mousePosition.x / (float)Screen.width;
+        mousePosX = Input.mousePosition.x / Screen.width;
 
         // Zero marks no previous sample; a touch exactly at the left screen edge is also treated
         // as a fresh start.
         if (oldPosX != 0)
         {
-            tempFloat = (mousePosX - oldPosX) * rotateSpeed * Time.deltaTime;
+            rotateDelta = (mousePosX - oldPosX) * rotateSpeed * Time.deltaTime;
             // Clamping per frame caps rotation speed regardless of swipe speed.
-            tempFloat = Mathf.Clamp(tempFloat, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);
-            rotateObject.Rotate(Vector3.up, tempFloat);
+            rotateDelta = Mathf.Clamp(rotateDelta, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);
+            rotateObject.Rotate(Vector3.up, rotateDelta);
         }
 
         oldPosX = mousePosX;
@@ -734,19 +734,19 @@ public class HelixGame : MonoBehaviour
         // Breaks up to four upper rings, 0.16 s apart, always leaving at least one ring.
         for (int i = 0; i < 4 && i < blocks.Count - 1; i++)
         {
-            StartCoroutine(DestroyPart_Cor(blocks[i], i * 0.16f));
+            StartCoroutine(ThrowBlock_Cor(blocks[i], i * 0.16f));
         }
     }
 
 
-    private IEnumerator DestroyPart_Cor(HelixBlock _part, float _time)
+    private IEnumerator ThrowBlock_Cor(HelixBlock _block, float _time)
     {
         yield return new WaitForSeconds(_time);
 
         // The ring may already be destroyed by the time the delay ends.
-        if(_part != null)
+        if(_block != null)
         {
-            _part.ThrowBlock(true);
+            _block.ThrowBlock(true);
         }
     }
 
