@@ -388,7 +388,7 @@ public class SR_RoadGenerator : MonoBehaviour {
                     _indexPlatform = fragmentsInPresets * fragment * (countEmptyPlaftorms + 1) + p;
                     // The platform objects are shared with the preset, so the colour changes below
                     // write into the preset entry too.
-                    generatedConfig.roads[i].platforms[_indexPlatform] = rf_presets[_presetIndex].platformsPreset[(int)p / (countEmptyPlaftorms + 1)];
+                    generatedConfig.roads[i].platforms[_indexPlatform] = rf_presets[_presetIndex].platformsPreset[p / (countEmptyPlaftorms + 1)];
                     if (generatedConfig.roads[i].platforms[_indexPlatform].isRandomColor) {
                         // One random colour out of the first three is used for all three lanes.
                         _rndColor = (SR_RoadGenerator_Colors)UnityEngine.Random.Range(0, 3);
