@@ -60,7 +60,7 @@ public class SR_RoadGenerator : MonoBehaviour {
     private int _countParts;
     private int _presetIndex;
     private int _indexPlatform;
-    private int _tempInt;
+    private int _rndColorsStart;
     public SR_RoadGenerator_Colors _rndColor;
     private SR_RoadGenerator_Colors[] _rndColors = new SR_RoadGenerator_Colors[6] {
         SR_RoadGenerator_Colors.Color_01,
@@ -401,11 +401,11 @@ public class SR_RoadGenerator : MonoBehaviour {
                     if (generatedConfig.roads[i].platforms[_indexPlatform].isRandomColors) {
                         // Picks a start index from 0 to 3 in the repeating list of colours, which
                         // gives three different colours in a rotated order.
-                        _tempInt = UnityEngine.Random.Range(0, _rndColors.Length - 2);
+                        _rndColorsStart = UnityEngine.Random.Range(0, _rndColors.Length - 2);
                         generatedConfig.roads[i].platforms[_indexPlatform].colors = new SR_RoadGenerator_Colors[3] {
-                            _rndColors[_tempInt],
-                            _rndColors[_tempInt+1],
-                            _rndColors[_tempInt+2]
+                            _rndColors[_rndColorsStart],
+                            _rndColors[_rndColorsStart+1],
+                            _rndColors[_rndColorsStart+2]
                         };
                     }
 
