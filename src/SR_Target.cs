@@ -7,7 +7,7 @@ public class SR_Target : MonoBehaviour {
     public Transform centerPoint;
     public TweenPosition tweenPos;
     public Transform blot;
-    private float tempFloat;
+    private float blotLocalZ;
     public Material colorMaterial;
 
     public SR_Target_Reward[] rewardInfos;
@@ -40,14 +40,14 @@ public class SR_Target : MonoBehaviour {
         tweenPos.enabled = false;
         blot.gameObject.SetActive(true);
         blot.GetComponent<Blot>().ChangeColor(SR_Ball.Instance.GetColor());
-        tempFloat = blot.transform.localPosition.z;
+        blotLocalZ = blot.transform.localPosition.z;
         blot.transform.position = coll.transform.position;
-        blot.transform.localPosition = new Vector3(blot.transform.localPosition.x, blot.transform.localPosition.y, tempFloat);
+        blot.transform.localPosition = new Vector3(blot.transform.localPosition.x, blot.transform.localPosition.y, blotLocalZ);
 
         // Only the sideways (x) distance from the centre counts. It is scaled by 1000, so 0.015
         // units becomes 15.
-        float tempDist = Mathf.Abs(coll.transform.position.x - centerPoint.position.x);
-        int resultIndex = CalculateResult(tempDist * 1000f);
+        float distanceX = Mathf.Abs(coll.transform.position.x - centerPoint.position.x);
+        int resultIndex = CalculateResult(distanceX * 1000f);
         SR_Controller.Instance.GameOver_Target(rewardInfos[resultIndex].textScore, rewardInfos[resultIndex].money, rewardInfos[resultIndex].color);
         // Disabling the component prevents later triggers from scoring again.
         enabled = false;
