@@ -68,9 +68,9 @@ public class SR_Controller : MonoBehaviour {
 
         mousePosX = Input.mousePosition.x / Screen.width;
         if (oldPosX != 0) {
-            float tempFloat = (mousePosX - oldPosX) * rotateSpeed * Time.unscaledDeltaTime;
-            tempFloat = Mathf.Clamp(tempFloat, -maxRotateSpeed * Time.unscaledDeltaTime, maxRotateSpeed * Time.unscaledDeltaTime);
-            currentRotationValue = Mathf.Clamp(currentRotationValue + tempFloat, -1, 1);
+            float move = (mousePosX - oldPosX) * rotateSpeed * Time.unscaledDeltaTime;
+            move = Mathf.Clamp(move, -maxRotateSpeed * Time.unscaledDeltaTime, maxRotateSpeed * Time.unscaledDeltaTime);
+            currentRotationValue = Mathf.Clamp(currentRotationValue + move, -1, 1);
         }
         oldPosX = mousePosX;
     }
