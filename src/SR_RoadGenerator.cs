@@ -330,7 +330,7 @@ public class SR_RoadGenerator : MonoBehaviour {
         }
         parts.Clear();
         for (int i = 0; i < forDelete.Count; i++) {
-            if (forDelete[i] != null && forDelete[i] != null) {
+            if (forDelete[i] != null) {
                 if (isImmediately) {
                     Destroy(forDelete[i].gameObject, 0.01f);
                 } else {
