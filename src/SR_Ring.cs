@@ -16,7 +16,7 @@ public class SR_Ring : MonoBehaviour {
     [Header("MeshRenderer")]
     public MeshRenderer mr;
 
-    private Color tempColor;
+    private Color emissionColor;
 
     /// <summary>
     /// Tints the ring from the shared colour material, so SR_RoadGenerator.Instance must exist
@@ -25,17 +25,17 @@ public class SR_Ring : MonoBehaviour {
     public void Init() {
         if(ringType == SR_Ring_Type.Ball) {
             if(mr != null) {
-                tempColor = SR_RoadGenerator.Instance.GetMaterialColor(color).GetColor("_EmissionColor");
+                emissionColor = SR_RoadGenerator.Instance.GetMaterialColor(color).GetColor("_EmissionColor");
                 // Ball rings glow 20% brighter than the source material's emission; mr.material
                 // gives this ring its own material copy.
-                mr.material.SetColor("_EmissionColor", tempColor * 1.2f);
+                mr.material.SetColor("_EmissionColor", emissionColor * 1.2f);
             }
         } else if (ringType == SR_Ring_Type.Selector) {
             Material[] mats = mr.materials;
-            tempColor = SR_RoadGenerator.Instance.GetMaterialColor(color).GetColor("_EmissionColor");
+            emissionColor = SR_RoadGenerator.Instance.GetMaterialColor(color).GetColor("_EmissionColor");
             // Dividing by the largest channel scales the colour so its brightest channel is 1,
             // e.g. (0.5, 0.25, 0) becomes (1, 0.5, 0).
-            mats[1].color = tempColor / tempColor.maxColorComponent;
+            mats[1].color = emissionColor / emissionColor.maxColorComponent;
             // The materials array is a copy, so it must be assigned back for the change to take
             // effect.
             mr.materials = mats;
