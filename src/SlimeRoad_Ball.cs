@@ -393,14 +393,14 @@ public class SlimeRoad_Ball : MonoBehaviour
 
         if (Physics.Raycast(ray, out hit, 2, raycastLayerMask))
         {
-            GameObject obj = Instantiate(blotPrefab, blotsParent);
+            GameObject blot = Instantiate(blotPrefab, blotsParent);
             // Lifted 0.005 to keep the splat from z-fighting with the road.
-            obj.transform.position = hit.point + Vector3.up * 0.005f;
-            obj.transform.LookAt(obj.transform.position + hit.normal.normalized);
-            obj.transform.localScale = Vector3.one * 0.2f;
-            obj.GetComponent<Blot>().ChangeColor(materialBall.color);
-            obj.GetComponent<Blot>().timeDestroy = 3f;
-            blots.Add(obj);
+            blot.transform.position = hit.point + Vector3.up * 0.005f;
+            blot.transform.LookAt(blot.transform.position + hit.normal.normalized);
+            blot.transform.localScale = Vector3.one * 0.2f;
+            blot.GetComponent<Blot>().ChangeColor(materialBall.color);
+            blot.GetComponent<Blot>().timeDestroy = 3f;
+            blots.Add(blot);
         }
     }
     public void DestroyBlots()
