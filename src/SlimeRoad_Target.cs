@@ -3,7 +3,7 @@ using System.Collections;
 
 public class SlimeRoad_Target : MonoBehaviour {
     public static SlimeRoad_Target Instance;
-    private float tempFloat;
+    private float blotDepth;
 
     public Transform centerPoint;
     public TweenPosition tweenPos;
@@ -52,9 +52,9 @@ public class SlimeRoad_Target : MonoBehaviour {
         blot.gameObject.SetActive(true);
         blot.GetComponent<Blot>().ChangeColor(SlimeRoad_Ball.Instance.materialBall.color);
         // The blot moves to the hit point but keeps its own local depth.
-        tempFloat = blot.transform.localPosition.z;
+        blotDepth = blot.transform.localPosition.z;
         blot.transform.position = coll.transform.position;
-        blot.transform.localPosition = new Vector3(blot.transform.localPosition.x, blot.transform.localPosition.y, tempFloat);
+        blot.transform.localPosition = new Vector3(blot.transform.localPosition.x, blot.transform.localPosition.y, blotDepth);
 
         // Only the x distance from the centre counts; it is multiplied by 1000 to compare with the
         // integer thresholds.
