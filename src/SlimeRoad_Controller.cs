@@ -127,7 +127,7 @@ public class SlimeRoad_Controller : MonoBehaviour
         }
     }
 
-    float tempFloat;
+    float sideStep;
     void UpdateRotation()
     {
         // Only a single touch steers. Any other touch count resets oldPosX, so the next touch
@@ -146,11 +146,11 @@ public class SlimeRoad_Controller : MonoBehaviour
         {
             // Unscaled delta time keeps steering speed independent of Time.timeScale tweens. The
             // step is then capped at ±maxRotateSpeed per second.
-            tempFloat = (mousePosX - oldPosX) * rotateSpeed * Time.unscaledDeltaTime;
+            sideStep = (mousePosX - oldPosX) * rotateSpeed * Time.unscaledDeltaTime;
 
-            tempFloat = Mathf.Clamp(tempFloat, -maxRotateSpeed * Time.unscaledDeltaTime, maxRotateSpeed * Time.unscaledDeltaTime);
+            sideStep = Mathf.Clamp(sideStep, -maxRotateSpeed * Time.unscaledDeltaTime, maxRotateSpeed * Time.unscaledDeltaTime);
 
-            SideMove(tempFloat);
+            SideMove(sideStep);
         }
 
         oldPosX = mousePosX;
