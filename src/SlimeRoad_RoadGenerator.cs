@@ -203,8 +203,8 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
         if (countGeneratedParts >= 5 && countGeneratedParts + 1 != countNeedGenerateParts) {
             if (countGeneratedParts % 2 == 0) {
                 if (UnityEngine.Random.Range(0f, 100f) <= 42 && parts[parts.Count - 2].ring == null) {
-                    GameObject _go = Instantiate(ringPrefab);
-                    part.SetRing(_go.GetComponent<SlimeRoad_Ring>(), SlimeRoad_Ring_Type.Slime, curRingReveal);
+                    GameObject ringObject = Instantiate(ringPrefab);
+                    part.SetRing(ringObject.GetComponent<SlimeRoad_Ring>(), SlimeRoad_Ring_Type.Slime, curRingReveal);
                     // Each ring is revealed ringRevealDelta later than the one before it.
                     curRingReveal += ringRevealDelta;
                 }
@@ -239,9 +239,9 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
     }
 
     void SpawnTarget() {
-        GameObject _go = Instantiate(targetPrefab);
+        GameObject target = Instantiate(targetPrefab);
         // The target is placed 0.5 above and 1.9 ahead of the last part.
-        _go.transform.position = parts[parts.Count - 1].transform.position + new Vector3(0, 0.5f, 1.9f);
+        target.transform.position = parts[parts.Count - 1].transform.position + new Vector3(0, 0.5f, 1.9f);
     }
 
     void GenerateFlyPart(Vector3 vec) {
@@ -253,11 +253,11 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
 
         // Fly parts from index 4 on carry rings, and the last one carries a crystal ring.
         if (countGeneratedParts > 3) {
-            GameObject _go = Instantiate(ringPrefab);
+            GameObject ringObject = Instantiate(ringPrefab);
             if (countGeneratedParts + 1 == countNeedGenerateParts) {
-                part.SetRing(_go.GetComponent<SlimeRoad_Ring>(), SlimeRoad_Ring_Type.Crystal, curRingReveal);
+                part.SetRing(ringObject.GetComponent<SlimeRoad_Ring>(), SlimeRoad_Ring_Type.Crystal, curRingReveal);
             } else {
-                part.SetRing(_go.GetComponent<SlimeRoad_Ring>(), SlimeRoad_Ring_Type.Slime, curRingReveal);
+                part.SetRing(ringObject.GetComponent<SlimeRoad_Ring>(), SlimeRoad_Ring_Type.Slime, curRingReveal);
             }
             curRingReveal += ringRevealDelta;
         }
