@@ -22,10 +22,10 @@ public class SlimeRoad_ParticleFly : MonoBehaviour {
     private Vector3 oldPos;
     private Vector3 curPos;
     private Vector3 tempVec;
-    private int tempInt;
+    private int steps;
     private float tempFloat;
-    private float tempFloat2;
-    Vector3 tempVec1 = Vector3.zero;
+    private float swayPhase;
+    Vector3 placePos = Vector3.zero;
     private Transform ballTr;
     private SlimeRoad_Ball ball;
     public static SlimeRoad_ParticleFly Instance;
@@ -56,19 +56,19 @@ public class SlimeRoad_ParticleFly : MonoBehaviour {
             tempFloat = (curPos - oldPos).magnitude;
             // countPerDistane objects are placed per unit travelled; for example 0.05 units at 200
             // gives 10 steps and 11 objects, including both ends.
-            tempInt = (int)(tempFloat * countPerDistane);
-            if (tempInt != 0) {
-                tempVec = (curPos - oldPos) / tempInt;
+            steps = (int)(tempFloat * countPerDistane);
+            if (steps != 0) {
+                tempVec = (curPos - oldPos) / steps;
             } else {
                 tempVec = Vector3.zero;
             }
-            for (int i = 0; i <= tempInt; i++) {
+            for (int i = 0; i <= steps; i++) {
                 enabledObjs[current] = true;
                 scalesObjs[current] = startSize;
-                tempVec1.x = (oldPos.x + tempVec.x * i);
-                tempVec1.y = (oldPos.y + tempVec.y * i);
-                tempVec1.z = (oldPos.z + tempVec.z * i);
-                objs[current].position = tempVec1;
+                placePos.x = (oldPos.x + tempVec.x * i);
+                placePos.y = (oldPos.y + tempVec.y * i);
+                placePos.z = (oldPos.z + tempVec.z * i);
+                objs[current].position = placePos;
                 current++;
                 if (current >= max) {
                     current = 0;
@@ -114,12 +114,12 @@ public class SlimeRoad_ParticleFly : MonoBehaviour {
             if (enabledObjs[i]) {
                 // The position along z sets a sideways sway that changes direction every 2.5
                 // units.
-                tempFloat2 = objs[i].position.z * 0.4f % 2;
+                swayPhase = objs[i].position.z * 0.4f % 2;
                 tempVec = objs[i].position;
-                if (tempFloat2 <= 1f) {
-                    tempVec.x += (tempFloat2 % 1f - 0.5f) * tempFloat;
+                if (swayPhase <= 1f) {
+                    tempVec.x += (swayPhase % 1f - 0.5f) * tempFloat;
                 }else {
-                    tempVec.x += (1f - tempFloat2 % 1f - 0.5f) * tempFloat;
+                    tempVec.x += (1f - swayPhase % 1f - 0.5f) * tempFloat;
                 }
                 objs[i].position = tempVec;
             }
