@@ -40,7 +40,7 @@ public class SlimeRoad_Controller : MonoBehaviour
 
             // A full score fills the bar only to 0.95; 1 is set only on a win. With
             // scoreToEndLevel 10 and score 5 the bar targets 0.475.
-            SetProgressBarValue((float)__currentScore / (float)scoreToEndLevel * 0.95f);
+            SetProgressBarValue((float)__currentScore / scoreToEndLevel * 0.95f);
         }
     }
 
