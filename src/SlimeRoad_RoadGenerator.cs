@@ -86,7 +86,7 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
             countNeedGenerateParts = 11;
         }
 
-        Vector3 vec = Vector3.zero;
+        Vector3 drift = Vector3.zero;
         // The sideways drift changes at index 17, then after a random 15 to 19 more parts each
         // time.
         int nextChangedVec = 17;
@@ -97,11 +97,11 @@ public class SlimeRoad_RoadGenerator : MonoBehaviour {
                     roadPathVectors[i] = Vector3.forward;
                 } else if (i < roadPathVectors.Length - 7) {
                     if (i == nextChangedVec) {
-                        vec.x = UnityEngine.Random.Range(-0.016f, 0.016f);
-                        vec.y = UnityEngine.Random.Range(-0.014f, 0.014f);
+                        drift.x = UnityEngine.Random.Range(-0.016f, 0.016f);
+                        drift.y = UnityEngine.Random.Range(-0.014f, 0.014f);
                         nextChangedVec += UnityEngine.Random.Range(15, 20);
                     }
-                    roadPathVectors[i] = roadPathVectors[i - 1] + vec;
+                    roadPathVectors[i] = roadPathVectors[i - 1] + drift;
                     // Clamping before normalizing keeps the turn small, at most about 0.08 of the
                     // forward length on x.
                     roadPathVectors[i].x = Mathf.Clamp(roadPathVectors[i].x, -0.08f, 0.08f);
