@@ -7,7 +7,7 @@ public class SR_Target : MonoBehaviour {
     public Transform centerPoint;
     public TweenPosition tweenPos;
     public Transform blot;
-    private float blotLocalZ;
+    private float blotDepth;
     public Material colorMaterial;
 
     public SR_Target_Reward[] rewardInfos;
@@ -40,9 +40,9 @@ public class SR_Target : MonoBehaviour {
         tweenPos.enabled = false;
         blot.gameObject.SetActive(true);
         blot.GetComponent<Blot>().ChangeColor(SR_Ball.Instance.GetColor());
-        blotLocalZ = blot.transform.localPosition.z;
+        blotDepth = blot.transform.localPosition.z;
         blot.transform.position = coll.transform.position;
-        blot.transform.localPosition = new Vector3(blot.transform.localPosition.x, blot.transform.localPosition.y, blotLocalZ);
+        blot.transform.localPosition = new Vector3(blot.transform.localPosition.x, blot.transform.localPosition.y, blotDepth);
 
         // Only the sideways (x) distance from the centre counts. It is scaled by 1000, so 0.015
         // units becomes 15.
