@@ -19,8 +19,7 @@ public class GGGame : MonoBehaviour {
 
 	void Awake() {
 		Instance = this;
-		// -1 is Unity's never-sleep value, keeping the screen on.
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		// Resets any pause or slow-motion left behind, so the menu always starts at normal speed.
 		Time.timeScale = 1f;
 		Time.fixedDeltaTime = 0.02f;

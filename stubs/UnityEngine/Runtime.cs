@@ -70,6 +70,11 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; }
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 	public enum SystemLanguage { English, Russian, German, French, Spanish, Italian, Portuguese, Chinese, Japanese, Korean, Turkish, Ukrainian, Unknown }
