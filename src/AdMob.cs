@@ -233,10 +233,10 @@ public class AdMob : MonoBehaviour {
             bannerView.Destroy();
         }
 
-        if(GetDeviceDefaultOrientation() == 0){
+        if(GetDeviceDefaultOrientation() == PORTRAIT){
             bannerView = new BannerView(id, AdSize.Banner, AdPosition.Bottom);
         }
-        else if(GetDeviceDefaultOrientation() == 2){
+        else if(GetDeviceDefaultOrientation() == LANDSCAPE){
             bannerView = new BannerView(id, AdSize.Leaderboard, AdPosition.Bottom);
         }
 
