@@ -40,7 +40,7 @@ public class StarsRateController : MonoBehaviour
         if (rateWindow == null)
         {
             // The window is built from a Resources prefab once and reused until destroyed.
-            rateWindow = GameObject.Instantiate(Resources.Load<GameObject>(prefabPath), prefabParent) as GameObject;
+            rateWindow = GameObject.Instantiate(Resources.Load<GameObject>(prefabPath), prefabParent);
             rateWindow.GetComponent<UIPanel>().SetAnchor(prefabParent.gameObject, 0, 0, 0, 0);
         }
         rateWindow.SetActive(true);
