@@ -545,7 +545,7 @@ public class AdMob : MonoBehaviour {
     /// gives exactly one success notification, and a fresh rewarded ad is requested whether or not
     /// a reward was earned.
     /// </summary>
-    IEnumerator Test(){
+    IEnumerator GiveRewardAndLoadNewVideo(){
         yield return new WaitForEndOfFrame();
 
         if(canGiveReward){
@@ -589,7 +589,7 @@ public class AdMob : MonoBehaviour {
 
     public void HandleRewardedAdClosed(object sender, EventArgs args)
     {
-        StartCoroutine(Test());
+        StartCoroutine(GiveRewardAndLoadNewVideo());
 
         MonoBehaviour.print("HandleRewardedAdClosed event received");
     }
