@@ -157,21 +157,21 @@ public class LockItem : MonoBehaviour
         analitycsEvent.AddParameter(priceParam);
     }
 
-    void UpdateLockUI(bool flag)
+    void UpdateLockUI(bool unlocked)
     {
         if(useGlobalLock)
         {
             if (RVC != null)
             {
-                RVC.UpdateLockUI(typeLock, flag);
+                RVC.UpdateLockUI(typeLock, unlocked);
             }
         }
         else
         {
             if (localLockUI != null)
             {
-                // The flag means unlocked, so the local lock overlay is hidden when it is true.
-                localLockUI.SetActive(!flag);
+                // The local lock overlay is hidden once the item is unlocked.
+                localLockUI.SetActive(!unlocked);
             }
             else
             {

@@ -140,11 +140,11 @@ public class RewardedVideoController : MonoBehaviour
     }
 
     /// <summary>
-    /// The flag tells whether the item is unlocked; the lock UI of its type shows while it is not.
+    /// The lock UI of the item's type shows while the item is not unlocked.
     /// </summary>
-    public void UpdateLockUI(TypeOfLock _type, bool _flag)
+    public void UpdateLockUI(TypeOfLock _type, bool _unlocked)
     {
-        LockUI(_type).SetActive(!_flag);
+        LockUI(_type).SetActive(!_unlocked);
     }
 
     public void CloseLockUI(TypeOfLock _type)
