@@ -46,8 +46,8 @@ public class SoundPlayer : MonoBehaviour {
 		// or Add throws.
 		Object[] allSounds = Resources.LoadAll ("Sounds");
 		if (allSounds.Length > 0) {
-			foreach (Object asc in allSounds) {
-				AudioClip clip = (AudioClip)asc;
+			foreach (Object asset in allSounds) {
+				AudioClip clip = (AudioClip)asset;
 				sounds.Add (clip.name, clip);
 			}
 		} else {
@@ -153,15 +153,15 @@ public class SoundPlayer : MonoBehaviour {
 		}
 	}
 
-	public void MuteSounds(bool flag)
+	public void MuteSounds(bool mute)
 	{
 		// Kept for the one-shot and named loop sources made later; the running loops follow now.
-		muted = flag;
+		muted = mute;
 		foreach (AudioSource source in sources) {
-			source.mute = flag;
+			source.mute = mute;
 		}
 		foreach (GameObject loopObj in loopObjectsList.Values) {
-			loopObj.GetComponent<AudioSource> ().mute = flag;
+			loopObj.GetComponent<AudioSource> ().mute = mute;
 		}
 	}
 
