@@ -25,7 +25,7 @@ public class OpenBonusPanel : MonoBehaviour {
 		if (Pet.DailyRewardsController.Instance && active) {
 			Pet.DailyRewardsController.Instance.OpenRewardsWindow ();
 			if (uiCenterOnClick != null) {
-				uiCenterOnClick.OnClick ();
+				uiCenterOnClick.Click ();
 			}
 		}
 	}

@@ -125,7 +125,7 @@ public class UIScrollView : MonoBehaviour
 
 public class UICenterOnClick : MonoBehaviour
 {
-	public void OnClick() { }
+	public void Click() { }
 }
 
 /// <summary>A value from 0 to 1, snapped to numberOfSteps when it has more than one.</summary>
