@@ -48,8 +48,7 @@ public class PaintPop_SelectItem : MonoBehaviour {
             case PaintPop_SelectItem_LockType.None:
                 break;
             case PaintPop_SelectItem_LockType.LevelReached:
-                if (PaintPop_Controller.Instance.currentLevel >= unlockValue) return false;
-                else return true;
+                return PaintPop_Controller.Instance.currentLevel < unlockValue;
         }
         return false;
     }
